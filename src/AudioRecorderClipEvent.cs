@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// Non-generic subclass so Unity can serialize the event and show it in the Inspector.
+/// </summary>
+[Serializable]
+public class AudioRecorderClipEvent : UnityEvent<AudioClip>
+{
+
+}
