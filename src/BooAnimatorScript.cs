@@ -8,11 +8,11 @@ using UnityEngine.UI;
 /// </summary>
 public class BooAnimatorScript : MonoBehaviour
 {
-    private SceneManager audioManager;
+    private AudioRecorderScript audioManager;
     private void Awake()
     {
-        // FindObjectOfType runs once in Awake, so a SceneManager created later is not picked up.
-        audioManager = FindObjectOfType<SceneManager>();
+        // FindObjectOfType runs once in Awake, so an AudioRecorderScript created later is not picked up.
+        audioManager = FindObjectOfType<AudioRecorderScript>();
     }
 
     public void StartRecorder()

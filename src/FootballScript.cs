@@ -348,6 +348,7 @@ public class FootballScript : MonoBehaviour
 			watchVideoText.SetActive(false);
 			CoinAndLevelManager.totalCoins += 25;
 			CoinAndLevelManager.totalGems += 1;
+			CoinAndLevelManager.SaveCoinsAndGems();
 
 			gameOverCoindDispay.text = "50";
 			gameOverDiamondDispay.text = "2";

@@ -124,6 +124,7 @@ public class JsonParserScript : MonoBehaviour
             bedLampList = GetItems("bed-room", "lamp");
             bedBedList = GetItems("bed-room", "bed");
             bedSheetsList = GetItems("bed-room", "bedSheets");
+            bedWallassetsList = GetItems("bed-room", "wallAssets");
 
             levels = GetLevels("Levels");
 

@@ -609,8 +609,7 @@ public class KitchenShopScript : MonoBehaviour
 
     /// <summary>
     /// Keys are the category prefix plus the list index, for example "Meals3". Reordering a list or
-    /// renaming a prefix shifts saved counts onto other items. Mixer food is saved separately in
-    /// AddMixerFoodToOwnedFoodList.
+    /// renaming a prefix shifts saved counts onto other items.
     /// </summary>
     void SaveBoughtFood()
     {
@@ -647,6 +646,11 @@ public class KitchenShopScript : MonoBehaviour
         for (int i = 0; i < potions.Count; i++)
         {
             PlayerPrefs.SetInt("Potions" + i, potions[i].itemsOwned);
+        }
+
+        for (int i = 0; i < mixerFood.Count; i++)
+        {
+            PlayerPrefs.SetInt("MixerFood" + i, mixerFood[i].itemsOwned);
         }
 
         PlayerPrefs.Save();
@@ -973,8 +977,7 @@ public class KitchenShopScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Mixer food is saved here as soon as one is added, because SaveBoughtFood does not write
-    /// mixer keys.
+    /// Mixer food is saved here as soon as one is added, without waiting for SaveBoughtFood.
     /// </summary>
     public void AddMixerFoodToOwnedFoodList(int index)
     {

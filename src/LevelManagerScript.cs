@@ -9,7 +9,7 @@ public class LevelManagerScript : MonoBehaviour
 {
 
 	public GameObject sceneManagaerRef;
-	public static SceneManager audioRecorderScript;
+	public static AudioRecorderScript audioRecorderScript;
 
 	public enum Rooms
 	{
@@ -162,7 +162,7 @@ public class LevelManagerScript : MonoBehaviour
 		if (!alreadyStarted) {
 			AdManager.ShowFirstStartInterstitial ();
 		}
-		audioRecorderScript = sceneManagaerRef.GetComponent <SceneManager> ();
+		audioRecorderScript = sceneManagaerRef.GetComponent <AudioRecorderScript> ();
 		Instance = this;
 		characterAnimator = character.GetComponent<Animator> ();
 		tmplevelUpPopupPrefab = levelUpPopupPrefab;

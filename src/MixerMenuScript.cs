@@ -12,7 +12,7 @@ public class MixerMenuScript : MonoBehaviour {
     public RectTransform mealHolder;
     public GameObject[] meals;
     public int[] mealTotalPrices;
-    public ScrollRectSnapMixer scrollSnap;
+    public ScrollRectSnap scrollSnap;
 
     public Button nextMealButton;
     public Button previousMealButton;
@@ -37,6 +37,7 @@ public class MixerMenuScript : MonoBehaviour {
 
     void Awake() {
         SetMealsBackToDefaultState();
+        scrollSnap.Init();
     }
 
     /// <summary>

@@ -254,8 +254,7 @@ public class PongMiniGameScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets lives, score and counters, and spawns the first ball. usedSecondChance is not reset
-    /// here.
+    /// Resets lives, score, counters and usedSecondChance, and spawns the first ball.
     /// </summary>
     public void StartGame()
     {
@@ -267,6 +266,7 @@ public class PongMiniGameScript : MonoBehaviour
         numberOfBalls = 0;
         totalScore = 0;
         numberOfActiveBalls = 0;
+        usedSecondChance = false;
         startMenu.SetActive(false);
         gameOverMenu.SetActive(false);
         gameMenu.SetActive(true);

@@ -239,7 +239,7 @@ public class SettingsMenuScript : MonoBehaviour
 
     public void ShowTutorial()
     {
-        SceneManager.LoadScene((int)Scenes.Tutorial);
+        SceneManager.LoadScene((int)ScenesIndexes.Tutorial);
     }
 
     public void ShowLanguageMenu()

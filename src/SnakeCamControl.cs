@@ -205,7 +205,7 @@ public class SnakeCamControl : MonoBehaviour
 
     /// <summary>
     /// Places 2 to 5 items, one per column, each at a random offset. Each item's name is set to a
-    /// value from 1 to 4.
+    /// value from 1 to 4, or to "Diamond" for a diamond.
     /// </summary>
     public void GenerateEatables()
     {
@@ -215,17 +215,15 @@ public class SnakeCamControl : MonoBehaviour
             eatables[i].transform.position = new Vector2(blockXPositions[i], transform.position.y + eatableYoffsets[Random.Range(0, eatableYoffsets.Length)]);
             if (Random.Range(0, 100) < 5)
             {
-                // This branch writes to eatables[1], not eatables[i], and the rename to "Diamond"
-                // is later overwritten when item 1 gets its number.
-                eatables[1].GetComponent<SpriteRenderer>().sprite = diamondSprite;
-                eatables[1].name = "Diamond";
+                eatables[i].GetComponent<SpriteRenderer>().sprite = diamondSprite;
+                eatables[i].name = "Diamond";
             }
             else
             {
                 eatables[i].GetComponent<SpriteRenderer>().sprite = collectableSprite;
+                eatables[i].name = Random.Range(1, 5).ToString();
             }
             eatables[i].gameObject.SetActive(true);
-            eatables[i].name = Random.Range(1, 5).ToString();
         }
         // There is a 20% chance that item 0 becomes a diamond after the loop, so its name stays
         // "Diamond".

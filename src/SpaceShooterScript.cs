@@ -256,8 +256,8 @@ public class SpaceShooterScript : MonoBehaviour
                 var cam = Camera.main;
                 // Drag moves the ship by the finger's delta converted from pixels to world units:
                 // orthographicSize * 2 is the view height, divided by pixelHeight per pixel.
-                transform.position -= transform.TransformDirection((oldTouchPositionsM[0] - Input.mousePosition) * cam.orthographicSize
-                                                                  / cam.pixelHeight * 2);
+                transform.position -= transform.TransformDirection((Vector3)((oldTouchPositionsM[0] - (Vector2)Input.mousePosition) * cam.orthographicSize
+                                                                  / cam.pixelHeight * 2));
                                                                   // Vertical travel is confined to the band from -8.5
                                                                   // to -3.
                                                                   transform.position = new Vector2(Mathf.Clamp(transform.position.x, playerLeftClampX, playerRightClampX), Mathf.Clamp(transform.position.y, -8.5f, -3f));

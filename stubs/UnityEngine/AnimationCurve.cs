@@ -1,0 +1,100 @@
+// Stand-in for the Unity engine's AnimationCurve and Keyframe (a curve of (time, value) keys, linear between them; nothing from the engine's maker copied).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public struct Keyframe
+    {
+        public float time;
+        public float value;
+
+        public Keyframe(float time, float value)
+        {
+            this.time = time;
+            this.value = value;
+        }
+    }
+
+    [Serializable]
+    public class AnimationCurve
+    {
+        private Keyframe[] curveKeys = new Keyframe[0];
+
+        public AnimationCurve()
+        {
+        }
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys;
+        }
+
+        // The keys in time order. Setting them sorts a copy.
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])curveKeys.Clone(); }
+            set
+            {
+                List<Keyframe> sorted = new List<Keyframe>(value ?? new Keyframe[0]);
+                sorted.Sort((a, b) => a.time.CompareTo(b.time));
+                curveKeys = sorted.ToArray();
+            }
+        }
+
+        public int length { get { return curveKeys.Length; } }
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
+        }
+
+        // Adds a key and returns its index in time order.
+        public int AddKey(float time, float value)
+        {
+            List<Keyframe> list = new List<Keyframe>(curveKeys);
+            int index = 0;
+            while (index < list.Count && list[index].time <= time)
+            {
+                index++;
+            }
+            list.Insert(index, new Keyframe(time, value));
+            curveKeys = list.ToArray();
+            return index;
+        }
+
+        // Straight lines between keys; before the first key and after the last the value holds.
+        // An empty curve is 0 everywhere.
+        public float Evaluate(float time)
+        {
+            if (curveKeys.Length == 0)
+            {
+                return 0f;
+            }
+            if (time <= curveKeys[0].time)
+            {
+                return curveKeys[0].value;
+            }
+            Keyframe last = curveKeys[curveKeys.Length - 1];
+            if (time >= last.time)
+            {
+                return last.value;
+            }
+            for (int i = 1; i < curveKeys.Length; i++)
+            {
+                Keyframe after = curveKeys[i];
+                if (time <= after.time)
+                {
+                    Keyframe before = curveKeys[i - 1];
+                    float span = after.time - before.time;
+                    if (span <= 0f)
+                    {
+                        return after.value;
+                    }
+                    return before.value + (after.value - before.value) * ((time - before.time) / span);
+                }
+            }
+            return last.value;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+// Stand-in for the Unity engine's event-system drag handlers and PointerEventData (the host calls the handlers; nothing from the engine's maker copied).
+namespace UnityEngine.EventSystems
+{
+    // Base of the handler interfaces, so a host can look for any of them.
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IBeginDragHandler : IEventSystemHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+
+    public interface IDragHandler : IEventSystemHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+
+    // What the host tells a handler about the pointer: where it is (screen pixels) and how far it
+    // moved since the last call.
+    public class PointerEventData
+    {
+        public Vector2 position { get; set; }
+
+        public Vector2 delta { get; set; }
+
+        public PointerEventData()
+        {
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a clean engine, empty PlayerPrefs in a data folder of its own, and the game's
+/// statics as they were before any game code ran.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        RestoreStatics();
+        Host.Reset(dataPath);
+        UnityEngine.Random.InitState(1);
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+    }
+
+    /// <summary>A new start of the game: statics fresh, engine clean, PlayerPrefs as last saved.</summary>
+    protected void Restart()
+    {
+        PlayerPrefs.Save();
+        RestoreStatics();
+        Host.Reset(dataPath);
+    }
+
+    static void RestoreStatics()
+    {
+        lock (initialStatics)
+        {
+            if (initialStatics.Count == 0)
+                foreach (Type t in typeof(LevelManagerScript).Assembly.GetTypes())
+                {
+                    if (t.IsGenericTypeDefinition) continue;
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly) initialStatics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+                }
+            foreach (var pair in initialStatics) pair.Key.SetValue(null, Copy(pair.Value));
+        }
+    }
+
+    static object Copy(object value)
+    {
+        if (value is Array a) return a.Clone();
+        if (value is IList && value.GetType().IsGenericType) return Activator.CreateInstance(value.GetType(), value);
+        return value;
+    }
+
+    protected static T Make<T>(string name = null, bool active = true) where T : Component { return Host.Create<T>(name, active); }
+    protected static void Frames(int count, float deltaTime = 1f / 30f) { for (int i = 0; i < count; i++) Host.Step(deltaTime); }
+    protected static void Seconds(float seconds) { Host.Run(seconds); }
+    protected static void Click(Button button) { button.onClick.Invoke(); }
+    protected static T Add<T>(ref T[] array, T item) { Array.Resize(ref array, array.Length + 1); array[array.Length - 1] = item; return item; }
+}
