@@ -42,27 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public int length { get { return curveKeys.Length; } }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        // Adds a key and returns its index in time order.
-        public int AddKey(float time, float value)
-        {
-            List<Keyframe> list = new List<Keyframe>(curveKeys);
-            int index = 0;
-            while (index < list.Count && list[index].time <= time)
-            {
-                index++;
-            }
-            list.Insert(index, new Keyframe(time, value));
-            curveKeys = list.ToArray();
-            return index;
-        }
-
         // Straight lines between keys; before the first key and after the last the value holds.
         // An empty curve is 0 everywhere.
         public float Evaluate(float time)

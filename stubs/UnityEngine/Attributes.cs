@@ -41,16 +41,11 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public readonly Type[] requiredTypes;
+        public readonly Type requiredType;
 
         public RequireComponent(Type requiredComponent)
         {
-            requiredTypes = new Type[] { requiredComponent };
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            requiredTypes = new Type[] { requiredComponent, requiredComponent2 };
+            requiredType = requiredComponent;
         }
     }
 }

@@ -59,16 +59,6 @@ namespace UnityEngine
                 && lo.z <= otherHi.z && hi.z >= otherLo.z;
         }
 
-        public static bool operator ==(Bounds a, Bounds b)
-        {
-            return a.boxCenter == b.boxCenter && a.boxExtents == b.boxExtents;
-        }
-
-        public static bool operator !=(Bounds a, Bounds b)
-        {
-            return !(a == b);
-        }
-
         public bool Equals(Bounds other)
         {
             return boxCenter.Equals(other.boxCenter) && boxExtents.Equals(other.boxExtents);

@@ -7,21 +7,9 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
         Escape = 27,
         Space = 32,
-        Alpha0 = 48,
-        Alpha1,
-        Alpha2,
-        Alpha3,
-        Alpha4,
-        Alpha5,
-        Alpha6,
-        Alpha7,
-        Alpha8,
-        Alpha9,
         A = 97,
         B,
         C,
@@ -48,18 +36,11 @@ namespace UnityEngine
         X,
         Y,
         Z,
-        Delete = 127,
         UpArrow = 273,
         DownArrow,
         RightArrow,
         LeftArrow,
-        LeftShift = 304,
-        RightShift,
-        LeftControl,
-        RightControl,
-        Mouse0 = 323,
-        Mouse1,
-        Mouse2
+        Mouse0 = 323
     }
 
     public enum ForceMode2D
@@ -85,15 +66,11 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor,
         OSXPlayer,
         WindowsPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android,
-        LinuxPlayer,
-        LinuxEditor,
-        WebGLPlayer
+        LinuxPlayer
     }
 
     public enum ScreenOrientation

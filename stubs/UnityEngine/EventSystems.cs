@@ -1,22 +1,17 @@
 // Stand-in for the Unity engine's event-system drag handlers and PointerEventData (the host calls the handlers; nothing from the engine's maker copied).
 namespace UnityEngine.EventSystems
 {
-    // Base of the handler interfaces, so a host can look for any of them.
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IBeginDragHandler : IEventSystemHandler
+    public interface IBeginDragHandler
     {
         void OnBeginDrag(PointerEventData eventData);
     }
 
-    public interface IDragHandler : IEventSystemHandler
+    public interface IDragHandler
     {
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IEndDragHandler
     {
         void OnEndDrag(PointerEventData eventData);
     }

@@ -61,7 +61,10 @@ namespace UnityEngine
                     {
                         return after.color;
                     }
-                    return Color.Lerp(before.color, after.color, (time - before.time) / span);
+                    float t = (time - before.time) / span;
+                    Color c0 = before.color;
+                    Color c1 = after.color;
+                    return new Color(c0.r + (c1.r - c0.r) * t, c0.g + (c1.g - c0.g) * t, c0.b + (c1.b - c0.b) * t, c0.a + (c1.a - c0.a) * t);
                 }
             }
             return last.color;

@@ -135,7 +135,7 @@ namespace UnityEngine
         {
             Errors.Add(e);
             string line = e.GetType().Name + ": " + e.Message + " (" + where.GetType().Name + "." + what + ")";
-            if (reported.Add(line)) Console.WriteLine(line);
+            if (reported.Add(line)) Console.WriteLine(Environment.GetEnvironmentVariable("TRACE") == null ? line : e.ToString());
         }
 
         /// <summary>

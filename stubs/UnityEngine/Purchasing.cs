@@ -37,15 +37,10 @@ namespace UnityEngine.Purchasing
         Unknown
     }
 
-    // Store names used as keys in IDs.
+    // The store name used as a key in IDs.
     public static class GooglePlay
     {
         public const string Name = "GooglePlay";
-    }
-
-    public static class AppleAppStore
-    {
-        public const string Name = "AppleAppStore";
     }
 
     public interface IPurchasingModule
@@ -146,7 +141,7 @@ namespace UnityEngine.Purchasing
     {
         private readonly Product[] products;
 
-        public ProductCollection(Product[] products)
+        internal ProductCollection(Product[] products)
         {
             this.products = (Product[])products.Clone();
         }
@@ -181,12 +176,7 @@ namespace UnityEngine.Purchasing
         }
 
         // The products added so far, in order.
-        public IList<ProductDefinition> products { get { return definitions.AsReadOnly(); } }
-
-        public ConfigurationBuilder AddProduct(string id, ProductType type)
-        {
-            return AddProduct(id, type, null);
-        }
+        internal IList<ProductDefinition> products { get { return definitions.AsReadOnly(); } }
 
         // Adding an id again replaces the earlier product. The store id is the first one given in
         // storeIDs (the game gives one, for GooglePlay); without one it is the id itself.

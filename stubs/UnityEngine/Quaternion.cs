@@ -113,36 +113,15 @@ namespace UnityEngine
             return a.qx * b.qx + a.qy * b.qy + a.qz * b.qz + a.qw * b.qw;
         }
 
-        // The angle in degrees between two rotations.
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a.Unit(), b.Unit())), 1f);
-            return (float)(Math.Acos(d) * 2.0 * 180.0 / Math.PI);
-        }
-
-        public static Quaternion Inverse(Quaternion q)
-        {
-            float n = q.qx * q.qx + q.qy * q.qy + q.qz * q.qz + q.qw * q.qw;
-            if (n == 0f)
-            {
-                return q;
-            }
-            return new Quaternion(-q.qx / n, -q.qy / n, -q.qz / n, q.qw / n);
-        }
-
+        // Turns from a toward b the short way round; t is clamped to 0..1.
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
+            t = Mathf.Clamp01(t);
             a = a.Unit();
             b = b.Unit();
             double dot = Dot(a, b);
             if (dot < 0.0)
             {
-                // Take the short way round.
                 b = new Quaternion(-b.qx, -b.qy, -b.qz, -b.qw);
                 dot = -dot;
             }

@@ -14,7 +14,9 @@ namespace UnityEngine
         // A float between min and max, both ends included (reversed bounds work too).
         public static float Range(float min, float max)
         {
-            return min + (max - min) * value;
+            // A 24-bit step in 0..1 with both ends reachable.
+            float t = source.Next(0, (1 << 24) + 1) / (float)(1 << 24);
+            return min + (max - min) * t;
         }
 
         // An int from min up to but not including max; when max is below min, from max + 1 up to
@@ -30,12 +32,6 @@ namespace UnityEngine
                 return (int)(min - source.NextInt64((long)min - max));
             }
             return min;
-        }
-
-        // A float between 0 and 1, both ends included.
-        public static float value
-        {
-            get { return source.Next(0, (1 << 24) + 1) / (float)(1 << 24); }
         }
     }
 }
