@@ -345,6 +345,9 @@ public class DropTheBallMain : MonoBehaviour
 
 	public void GameOver()
 	{
+		// The blocks of one row rise together and may escape in the same turn; only the first ends
+		// the game, so the score is paid once.
+		if (!gameOn) return;
 		AdManager.CheckIfVideoAvailable();
 		gameOn = false;
 		effectsAsrc.PlayOneShot(gameOverSound);

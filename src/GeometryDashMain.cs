@@ -231,7 +231,6 @@ public class GeometryDashMain : MonoBehaviour
 				// A pass through an obstacle or pillar trigger scores 2 in total; other parented
 				// triggers score 1.
 				score++;
-				scoreDisplay.text = score.ToString();
 				if(coll.transform.parent.name.StartsWith("Obstacle") || coll.transform.parent.name == "Pilar")
 				{
 					obsToDeactivate = coll.transform.root.gameObject;
@@ -241,6 +240,8 @@ public class GeometryDashMain : MonoBehaviour
 					
 					
 				}
+				// Shown once both points are in, so the display matches the score paid at game over.
+				scoreDisplay.text = score.ToString();
 			}
 		}
 	}

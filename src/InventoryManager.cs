@@ -260,6 +260,11 @@ public class InventoryManager : MonoBehaviour {
         bedroom_bedBack.sprite = bedroom_bedBacks[PlayerPrefs.GetInt(bedroom_bedFront.name)];
         bedroom_sheet.sprite = bedroom_sheets[PlayerPrefs.GetInt(bedroom_sheet.name)];
         bedroom_pillow.sprite = bedroom_pillows[PlayerPrefs.GetInt(bedroom_sheet.name)];
+        // Wall, wall asset and floor are saved under their own renderer names by ManageBedroom_Wall,
+        // _WallAsset and _Floor; wall and floor browse the living-room arrays.
+        bedroom_wall.sprite = walls[PlayerPrefs.GetInt(bedroom_wall.name)];
+        bedroom_wallAsset.sprite = bedroom_wallAssets[PlayerPrefs.GetInt(bedroom_wallAsset.name)];
+        bedroom_floor.sprite = floors[PlayerPrefs.GetInt(bedroom_floor.name)];
 
         priceDisplayHolder.SetActive(false);
 		adaptLookMenu.SetActive (false);

@@ -8,7 +8,8 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string state;
-        public bool IsName(string name) { return state == name; }
+        // The engine matches the state's name or its full path ("Layer.State").
+        public bool IsName(string name) { return state == name || state != null && name != null && name.EndsWith("." + state); }
     }
 
     public class Animator : Behaviour

@@ -135,7 +135,7 @@ namespace UnityEngine
         {
             Errors.Add(e);
             string line = e.GetType().Name + ": " + e.Message + " (" + where.GetType().Name + "." + what + ")";
-            if (reported.Add(line)) Console.WriteLine(Environment.GetEnvironmentVariable("TRACE") == null ? line : e.ToString());
+            if (reported.Add(line)) Console.WriteLine(line);
         }
 
         /// <summary>
@@ -153,13 +153,17 @@ namespace UnityEngine
             return script;
         }
 
-        /// <summary>Fills the null public reference fields of a script with blank placeholders.</summary>
+        /// <summary>
+        /// Fills the null public reference fields of a script with blank placeholders. Fields hidden from the
+        /// inspector stay null, as a scene leaves them (the game sets them itself).
+        /// </summary>
         public static void Fill(object script, int depth = 3)
         {
             for (Type t = script.GetType(); t != null && t.Assembly != typeof(Host).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
                     if (f.GetValue(script) != null || f.FieldType.IsValueType || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(HideInInspector), true)) continue;
                     object value = Placeholder(f.FieldType, f.Name, depth);
                     if (value != null) f.SetValue(script, value);
                 }

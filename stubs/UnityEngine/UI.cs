@@ -12,7 +12,9 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        float fill = 1f;
+        /// <summary>Kept within 0..1, as the engine clamps it.</summary>
+        public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
         public bool preserveAspect { get; set; }
     }
 

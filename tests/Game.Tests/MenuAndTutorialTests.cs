@@ -118,4 +118,191 @@ public class MenuAndTutorialTests : GameTest
 
         Assert.Single(AndroidJavaObject.Calls, "Eclipse_Reklame");
     }
+
+    TutorialScript OpenTutorial()
+    {
+        SceneManager.LoadScene(14);
+        MakeAudioManager();
+        new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" }.transform.position = new Vector3(0f, 0f, -10f);
+        TutorialScript tutorial = Make<TutorialScript>("Tutorial", false);
+        foreach (GameObject control in new[] { tutorial.livingroomCtrl, tutorial.kitchenCtrl, tutorial.toaletCtrl, tutorial.bedroomCtrl })
+        {
+            AddChildren(control, 6);
+            control.AddComponent<Button>();
+        }
+        AddChildren(tutorial.renamePetButton, 1);
+        AddChildren(tutorial.renamePetMenu, 4);
+        AddChildren(tutorial.skipButton, 1);
+        AddChildren(tutorial.toaletUI, 1).AddComponent<Animator>();
+        AddCollider("Stomach", tutorial.livingroomHolder, Vector3.zero);
+        AddCollider("Apple", tutorial.apple.gameObject, new Vector3(0f, -3f));
+        tutorial.mouth.position = new Vector3(0f, 2f);
+        AddCollider("bedroom_lamp", tutorial.bedroomHolder, new Vector3(2f, 3f));
+        tutorial.gameObject.SetActive(true);
+        Frames(1);
+        return tutorial;
+    }
+
+    static GameObject AddChildren(GameObject parent, int count)
+    {
+        GameObject child = null;
+        for (int i = 0; i < count; i++)
+        {
+            child = new GameObject(parent.name + i);
+            child.transform.SetParent(parent.transform);
+        }
+        return parent.transform.GetChild(0).gameObject;
+    }
+
+    static void AddCollider(string name, GameObject holder, Vector3 position)
+    {
+        GameObject target = holder.name == name ? holder : new GameObject(name);
+        target.name = name;
+        if (target != holder) target.transform.SetParent(holder.transform);
+        target.transform.position = position;
+        target.AddComponent<BoxCollider>();
+    }
+
+    static void MovePointer(float worldX, float worldY)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(worldX, worldY));
+    }
+
+    static void Tap(float worldX, float worldY)
+    {
+        MovePointer(worldX, worldY);
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+    }
+
+    static void RubStomach(int frames)
+    {
+        MovePointer(0f, 0f);
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        MovePointer(0.2f, 0f);
+        Frames(frames);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+    }
+
+    static void DragAppleToMouth()
+    {
+        MovePointer(0f, -3f);
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        MovePointer(0f, 2f);
+        Frames(2);
+        Input.SetMouseButton(0, false);
+        Seconds(2f);
+    }
+
+    static void SleepWithLampOff()
+    {
+        Tap(2f, 3f);
+        Seconds(6f);
+        Tap(2f, 3f);
+    }
+
+    [Fact]
+    public void TutorialStepsFollowEachOtherAndNamingThePetSavesIt()
+    {
+        TutorialScript tutorial = OpenTutorial();
+        Assert.False(tutorial.kitchenCtrl.activeSelf);
+
+        RubStomach(110);
+        Assert.Equal("100%", tutorial.livingroomPercentDisplay.text);
+        Assert.True(tutorial.kitchenCtrl.activeSelf);
+
+        tutorial.GoToKitchen();
+        Assert.False(tutorial.toaletCtrl.activeSelf);
+        DragAppleToMouth();
+        Assert.Equal("100%", tutorial.kitchenPercentDisplay.text);
+        Assert.True(tutorial.toaletCtrl.activeSelf);
+
+        tutorial.GoToToalet();
+        Assert.False(tutorial.bedroomCtrl.activeSelf);
+        Seconds(4f);
+        Assert.Equal("100%", tutorial.toaletPercentDisplay.text);
+        Assert.True(tutorial.bedroomCtrl.activeSelf);
+
+        tutorial.GoToBedroom();
+        SleepWithLampOff();
+        Assert.Equal("100%", tutorial.bedroomPercentDisplay.text);
+        Assert.False(tutorial.bedroomDarknes.activeSelf);
+        Assert.True(tutorial.renamePetButton.activeSelf);
+        Assert.Equal("Boo", tutorial.inputFieldText.text);
+
+        tutorial.ShowRenamePetMenu();
+        tutorial.inputFieldText.text = "Rex";
+        tutorial.SetNewPetName();
+        Assert.Equal("Rex", PlayerPrefs.GetString("PetName"));
+        tutorial.GoHome();
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void PettingCountsOnlyWhileRubbingTheStomachAndEndsOnRelease()
+    {
+        TutorialScript tutorial = OpenTutorial();
+
+        MovePointer(0f, 0f);
+        Input.SetMouseButton(0, true);
+        Frames(20);
+        Assert.Equal("0%", tutorial.livingroomPercentDisplay.text);
+        MovePointer(3f, 1f);
+        Frames(20);
+        Assert.Equal("0%", tutorial.livingroomPercentDisplay.text);
+        Input.SetMouseButton(0, false);
+        Frames(1);
+
+        RubStomach(50);
+        Assert.Equal("50%", tutorial.livingroomPercentDisplay.text);
+        Assert.False(tutorial.kitchenCtrl.activeSelf);
+        Assert.True(tutorial.livingroomCtrl.transform.GetChild(5).gameObject.activeSelf);
+        Assert.False(tutorial.characterAnimator.GetBool("isPetting"));
+    }
+
+    [Fact]
+    public void LampWakesThePetOnlyOnceSleepIsFullAndASavedNameIsNotOfferedAgain()
+    {
+        PlayerPrefs.SetString("PetName", "Rex");
+        TutorialScript tutorial = OpenTutorial();
+        RubStomach(110);
+        tutorial.GoToKitchen();
+        DragAppleToMouth();
+        tutorial.GoToToalet();
+        Seconds(4f);
+        tutorial.GoToBedroom();
+
+        Tap(2f, 3f);
+        Seconds(3f);
+        Tap(2f, 3f);
+        Assert.True(tutorial.bedroomDarknes.activeSelf);
+        Seconds(3f);
+        Tap(2f, 3f);
+
+        Assert.False(tutorial.bedroomDarknes.activeSelf);
+        Assert.False(tutorial.renamePetButton.activeSelf);
+        Assert.True(tutorial.skipButton.transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal("Rex", PlayerPrefs.GetString("PetName"));
+    }
+
+    [Fact]
+    public void BackClosesTheNamingMenuThenAsksBeforeLeavingAnUnfinishedTutorial()
+    {
+        TutorialScript tutorial = OpenTutorial();
+        tutorial.ShowRenamePetMenu();
+
+        tutorial.GoHome();
+        Assert.False(tutorial.renamePetMenu.activeSelf);
+        Assert.False(tutorial.exitMenu.activeSelf);
+        tutorial.GoHome();
+
+        Assert.True(tutorial.exitMenu.activeSelf);
+        Assert.Equal(14, SceneManager.GetActiveScene().buildIndex);
+    }
 }
