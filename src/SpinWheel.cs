@@ -122,7 +122,7 @@ public class SpinWheel : MonoBehaviour {
 			int tempInt3 = PlayerPrefs.GetInt ("Potions3");
 			tempInt3++;
 			PlayerPrefs.SetInt ("Potions3", tempInt3);
-			if (KitchenShopScript.Instance != null) KitchenShopScript.Instance.LoadOwnedFood ();
+			KitchenShopScript.Instance.LoadOwnedFood ();
 			potionWons.GetChild (0).GetComponent <Image> ().sprite = happinesPotion;
 			potionWons.gameObject.SetActive (true);
 			break;
@@ -151,7 +151,7 @@ public class SpinWheel : MonoBehaviour {
 			int tempInt2 = PlayerPrefs.GetInt ("Potions2");
 			tempInt2++;
 			PlayerPrefs.SetInt ("Potions2", tempInt2);
-			if (KitchenShopScript.Instance != null) KitchenShopScript.Instance.LoadOwnedFood ();
+			KitchenShopScript.Instance.LoadOwnedFood ();
 			potionWons.GetChild (0).GetComponent <Image> ().sprite = hungerPotion;
 			potionWons.gameObject.SetActive (true);
 			break;

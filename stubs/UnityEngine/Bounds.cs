@@ -26,13 +26,6 @@ namespace UnityEngine
             set { boxExtents = value * 0.5f; }
         }
 
-        // Half the size.
-        public Vector3 extents
-        {
-            get { return boxExtents; }
-            set { boxExtents = value; }
-        }
-
         public Vector3 min { get { return boxCenter - boxExtents; } }
 
         public Vector3 max { get { return boxCenter + boxExtents; } }

@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
     public class BoxCollider2D : Collider2D { public Vector2 size { get; set; } = Vector2.one; }
     public class CircleCollider2D : Collider2D { public float radius { get; set; } = 0.5f; }
@@ -101,6 +100,5 @@ namespace UnityEngine
         public ContactPoint2D[] contacts { get; set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.GetComponent<Rigidbody2D>(); } }
     }
 }

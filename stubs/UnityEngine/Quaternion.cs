@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Quaternion (rotation value type; nothing from the engine's maker copied).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -25,11 +24,6 @@ namespace UnityEngine
             euler = Vector3.zero;
             hasEuler = false;
         }
-
-        public float x { get { return qx; } set { qx = value; hasEuler = false; } }
-        public float y { get { return qy; } set { qy = value; hasEuler = false; } }
-        public float z { get { return qz; } set { qz = value; hasEuler = false; } }
-        public float w { get { return qw; } set { qw = value; hasEuler = false; } }
 
         public static Quaternion identity { get { return Euler(0f, 0f, 0f); } }
 
@@ -82,20 +76,15 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
+        // The rotation that turns Vector3.forward onto forward, with its up as close to Vector3.up as it can be.
         public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
-        // The rotation that turns Vector3.forward onto forward, with its up as close to upwards as it can be.
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0f)
             {
                 return identity;
             }
-            Vector3 r = Vector3.Cross(upwards, f);
+            Vector3 r = Vector3.Cross(Vector3.up, f);
             if (r.sqrMagnitude < 1e-12f)
             {
                 // Looking straight along the up direction: keep the right axis if it is square to
@@ -188,11 +177,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return HashCode.Combine(qx, qy, qz, qw);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", qx, qy, qz, qw);
         }
 
         private Quaternion Unit()

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public Color backgroundColor { get; set; }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
@@ -95,7 +94,6 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
     public class MeshRenderer : Renderer { }
     public class TrailRenderer : Renderer { public float time { get; set; } = 5f; }

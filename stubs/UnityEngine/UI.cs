@@ -21,8 +21,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; }
     }
 
     public class Selectable : Behaviour
@@ -45,7 +43,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
         public float horizontalNormalizedPosition { get; set; }
-        public float verticalNormalizedPosition { get; set; }
         public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
     }

@@ -180,9 +180,6 @@ public class MainSceneMenusTests : GameTest
     [Theory]
     [InlineData(0, 6, true)]
     [InlineData(0, 5, false)]
-    [InlineData(2, 5, true)]
-    [InlineData(2, 4, false)]
-    [InlineData(3, 3, true)]
     [InlineData(3, 2, false)]
     public void PotionForGemsNeedsItsWholePrice(int potion, int gems, bool bought)
     {

@@ -442,10 +442,14 @@ public class MiniGameTests : GameTest
     {
         Wallet(0, 0);
         SnakeCamControl game = OpenSnake();
-        UnityEngine.Random.InitState(5);
         game.StartGame();
-        Transform diamond = game.eatables.FirstOrDefault(eatable => eatable.gameObject.activeSelf && eatable.GetComponent<SpriteRenderer>().sprite == game.diamondSprite);
-        Assert.NotNull(diamond);
+        Transform diamond = null;
+        for (int tries = 0; diamond == null && tries < 1000; tries++)
+        {
+            game.GenerateEatables();
+            diamond = game.eatables.Skip(1).FirstOrDefault(eatable => eatable.gameObject.activeSelf && eatable.GetComponent<SpriteRenderer>().sprite == game.diamondSprite);
+        }
+        Assert.Equal("Diamond", diamond.name);
 
         Trigger(head, diamond);
         Frames(1);
