@@ -12,26 +12,17 @@ public class AdTests : GameTest
     /// <summary>The loader, then the main scene with the ad manager and the balloon; every Start has run.</summary>
     void MainScene()
     {
-        Make<JsonParserScript>();
-        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+        Load();
         Make<Camera>("Main Camera");
         Make<NativeADControl>();
         ads = Make<AdManager>();
-        AudioManager audio = Make<AudioManager>(active: false);
-        foreach (string source in new[] { "Music", "Effects", "Snoring" })
-            new GameObject(source).AddComponent<AudioSource>().transform.SetParent(audio.transform);
-        audio.gameObject.SetActive(true);
+        MakeAudio();
         PopUpManagerScript popups = Make<PopUpManagerScript>();
         popups.baloonPopupPrefab = Popup();
         popups.notificationPopup = Popup();
 
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.sceneManagaerRef.AddComponent<AudioRecorderScript>();
-        level.character.AddComponent<Animator>();
-        level.sleepButton.gameObject.AddComponent<Image>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        new GameObject("Icon").AddComponent<Image>().transform.SetParent(level.activateSpinButton.transform);
         level.roomButtons = new[] { new GameObject("LivingroomButton").AddComponent<Button>() };
         level.timeInerval = 1f;
         level.exitMenu.SetActive(false);

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -66,4 +67,36 @@ public abstract class GameTest : IDisposable
     protected static void Seconds(float seconds) { Host.Run(seconds); }
     protected static void Click(Button button) { button.onClick.Invoke(); }
     protected static T Add<T>(ref T[] array, T item) { Array.Resize(ref array, array.Length + 1); array[array.Length - 1] = item; return item; }
+
+    /// <summary>The loader parses the data and opens scene 1, as a start of the game does.</summary>
+    protected static void Load()
+    {
+        Make<JsonParserScript>();
+        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+    }
+
+    /// <summary>Scene 1's sound manager with its three sources (music, effects, snoring).</summary>
+    protected static AudioManager MakeAudio()
+    {
+        AudioManager audio = Make<AudioManager>(active: false);
+        foreach (string source in new[] { "Music", "Effects", "Snoring" })
+            new GameObject(source).AddComponent<AudioSource>().transform.SetParent(audio.transform);
+        audio.gameObject.SetActive(true);
+        return audio;
+    }
+
+    /// <summary>
+    /// Scene 1's level manager, not active yet, with what its references hold in the scene: the pet's
+    /// animator, the sleep button's image, the spin button and its icon.
+    /// </summary>
+    protected static LevelManagerScript MakeLevel()
+    {
+        LevelManagerScript level = Make<LevelManagerScript>(active: false);
+        level.character.AddComponent<Animator>();
+        level.sleepButton.gameObject.AddComponent<Image>();
+        level.activateSpinButton.AddComponent<Animator>();
+        level.activateSpinButton.AddComponent<Button>();
+        new GameObject("Icon").AddComponent<Image>().transform.SetParent(level.activateSpinButton.transform);
+        return level;
+    }
 }

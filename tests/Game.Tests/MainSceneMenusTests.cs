@@ -295,17 +295,14 @@ public class MainSceneMenusTests : GameTest
     /// </summary>
     void StartMainScene(float happiness = 1f, float hunger = 1f, float hygiene = 1f, float sleep = 1f)
     {
-        Make<JsonParserScript>();
-        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+        Load();
 
         prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
         cam = Part<Camera>("Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
-        audio = Make<AudioManager>(active: false);
-        for (int i = 0; i < 3; i++) Part<AudioSource>("Source" + i, audio.transform);
-        audio.gameObject.SetActive(true);
+        audio = MakeAudio();
         adManager = Make<AdManager>();
         Make<NativeADControl>();
 
@@ -314,10 +311,8 @@ public class MainSceneMenusTests : GameTest
             kitchen.potions.Add(new Food { Name = potion });
         kitchen.gameObject.SetActive(true);
 
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.sceneManagaerRef.AddComponent<AudioRecorderScript>();
-        level.character.AddComponent<Animator>();
-        level.sleepButton.gameObject.AddComponent<Image>();
         level.exitMenu.SetActive(false);
         level.IAPDiamonds.SetActive(false);
         level.kitchenMenu = kitchen.gameObject;
@@ -329,9 +324,6 @@ public class MainSceneMenusTests : GameTest
         level.initialSleepValue = sleep;
         for (int i = 0; i < 5; i++) Add(ref level.roomButtons, Part<Button>("Room" + i));
         for (int i = 0; i < 2; i++) Add(ref level.wcButtons, Part<Button>("WC" + i));
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        Part<Image>("Icon", level.activateSpinButton.transform);
         level.baloon.name = "Baloon";
         level.baloon.AddComponent<BoxCollider>();
         level.baloon.AddComponent<Animator>();

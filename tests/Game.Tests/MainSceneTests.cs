@@ -243,23 +243,16 @@ public class MainSceneTests : GameTest
         loader.imageFill = null; // without its progress bar the loader parses the data but loads no scene over this one
         loader.gameObject.SetActive(true);
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-        AudioManager audio = Make<AudioManager>(active: false);
-        for (int i = 0; i < 3; i++) Child<AudioSource>(audio.transform);
-        audio.gameObject.SetActive(true);
+        MakeAudio();
         Make<NativeADControl>();
         PopUpManagerScript popups = Make<PopUpManagerScript>();
         MakeWardrobe();
 
-        LevelManagerScript level = Make<LevelManagerScript>(active: false);
+        LevelManagerScript level = MakeLevel();
         level.managerPrefab = popups.gameObject;
         level.kitchenMenu = MakeKitchen().gameObject;
         Host.Fill(level.sceneManagaerRef.AddComponent<AudioRecorderScript>());
-        level.character.AddComponent<Animator>();
         level.character.AddComponent<BooAnimatorScript>();
-        level.sleepButton.gameObject.AddComponent<Image>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        Child<Image>(level.activateSpinButton.transform);
         for (int i = 0; i < 5; i++) Add(ref level.roomButtons, Child<Button>(level.canvas));
         for (int i = 0; i < 2; i++) Add(ref level.wcButtons, Child<Button>(level.canvas));
         level.sleepButton.onClick.AddListener(level.BedroomLightSwitch);

@@ -24,9 +24,7 @@ public class MenuAndTutorialTests : GameTest
 
     static AudioManager MakeAudioManager()
     {
-        AudioManager audio = Make<AudioManager>("AudioManager", false);
-        for (int i = 0; i < 3; i++) new GameObject("Source", typeof(AudioSource)).transform.SetParent(audio.transform);
-        audio.gameObject.SetActive(true);
+        AudioManager audio = MakeAudio();
         audio.EnableEffects(true);
         return audio;
     }

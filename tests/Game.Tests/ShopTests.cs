@@ -330,25 +330,18 @@ public class ShopTests : GameTest
         prefabs = new GameObject("prefabs").transform;
         prefabs.gameObject.SetActive(false);
         new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-        AudioManager audio = Make<AudioManager>(active: false);
-        for (int i = 0; i < 3; i++) Child(audio.transform, "source" + i).AddComponent<AudioSource>();
-        audio.gameObject.SetActive(true);
+        MakeAudio();
         popups = Make<PopUpManagerScript>();
         popups.notificationPopup = Prefab<PopupReferences>();
         popups.adaptLookShopPopup = Prefab<PopupReferences>();
         popups.levleNotHightEnoughPopup = Prefab<PopupReferences>();
         Make<NativeADControl>();
 
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.initialHungerValue = 0.5f;
         level.timeInerval = 1f;
         level.IAPDiamonds.SetActive(false);
         level.sceneManagaerRef.AddComponent<AudioRecorderScript>();
-        level.character.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        Child(level.activateSpinButton.transform, "icon").AddComponent<Image>();
-        level.sleepButton.gameObject.AddComponent<Image>();
         for (int i = 0; i < 4; i++) Add(ref level.roomButtons, Child(level.transform, "room" + i).AddComponent<Button>());
         for (int i = 0; i < 2; i++) Child(level.currencyDisplaysHolder.transform, "currency" + i).AddComponent<RectTransform>();
         level.gameObject.SetActive(true);

@@ -13,27 +13,18 @@ public class StoreTests : GameTest
     /// <summary>The loader, then the main scene with the gem store; every Start has run (a first start: 20 gems).</summary>
     void MainScene()
     {
-        Make<JsonParserScript>();
-        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+        Load();
         Make<Camera>("Main Camera");
         Make<NativeADControl>();
-        AudioManager audio = Make<AudioManager>(active: false);
-        foreach (string source in new[] { "Music", "Effects", "Snoring" })
-            new GameObject(source).AddComponent<AudioSource>().transform.SetParent(audio.transform);
-        audio.gameObject.SetActive(true);
+        MakeAudio();
         PopUpManagerScript popups = Make<PopUpManagerScript>();
         popups.notificationPopup = Make<PopupReferences>().gameObject;
         popups.notificationPopup.AddComponent<RectTransform>();
         purchaser = Make<Purchaser>();
         gemStore = Make<PrikazijLocCenu>();
 
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.sceneManagaerRef.AddComponent<AudioRecorderScript>();
-        level.character.AddComponent<Animator>();
-        level.sleepButton.gameObject.AddComponent<Image>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        new GameObject("Icon").AddComponent<Image>().transform.SetParent(level.activateSpinButton.transform);
         level.roomButtons = new[] { new GameObject("LivingroomButton").AddComponent<Button>() };
         level.timeInerval = 60f;
         level.IAPDiamonds.SetActive(false);

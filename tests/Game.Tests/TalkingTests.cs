@@ -15,24 +15,15 @@ public class TalkingTests : GameTest
     /// <summary>The loader, then the main scene with the recorder wired as the scene wires it; Start has run.</summary>
     void MainScene()
     {
-        Make<JsonParserScript>();
-        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+        Load();
         Make<Camera>("Main Camera").tag = "MainCamera";
         Make<NativeADControl>();
-        AudioManager audio = Make<AudioManager>(active: false);
-        foreach (string source in new[] { "Music", "Effects", "Snoring" })
-            new GameObject(source).AddComponent<AudioSource>().transform.SetParent(audio.transform);
-        audio.gameObject.SetActive(true);
+        MakeAudio();
 
         recorder = Make<AudioRecorderScript>("SceneManager");
         recorderUI = recorder.recorderUI;
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.sceneManagaerRef = recorder.gameObject;
-        level.character.AddComponent<Animator>();
-        level.sleepButton.gameObject.AddComponent<Image>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        new GameObject("Icon").AddComponent<Image>().transform.SetParent(level.activateSpinButton.transform);
         level.roomButtons = new[] { new GameObject("LivingroomButton").AddComponent<Button>() };
         level.timeInerval = 60f;
         level.IAPDiamonds.SetActive(false);

@@ -19,14 +19,10 @@ public class WardrobeTests : GameTest
     /// <summary>The loader, then the main scene with the wardrobe and the shop pop-ups; every Start has run.</summary>
     void MainScene()
     {
-        Make<JsonParserScript>();
-        while (SceneManager.GetActiveScene().buildIndex != 1) Frames(1);
+        Load();
         Make<Camera>("Main Camera").gameObject.AddComponent<Animator>();
         Make<NativeADControl>();
-        AudioManager audio = Make<AudioManager>(active: false);
-        foreach (string source in new[] { "Music", "Effects", "Snoring" })
-            new GameObject(source).AddComponent<AudioSource>().transform.SetParent(audio.transform);
-        audio.gameObject.SetActive(true);
+        MakeAudio();
         PopUpManagerScript popups = Make<PopUpManagerScript>();
         popups.adaptLookShopPopup = Popup();
         popups.notificationPopup = Popup();
@@ -55,13 +51,8 @@ public class WardrobeTests : GameTest
         }
         wardrobe.gameObject.SetActive(true);
 
-        level = Make<LevelManagerScript>(active: false);
+        level = MakeLevel();
         level.sceneManagaerRef.AddComponent<AudioRecorderScript>();
-        level.character.AddComponent<Animator>();
-        level.sleepButton.gameObject.AddComponent<Image>();
-        level.activateSpinButton.AddComponent<Animator>();
-        level.activateSpinButton.AddComponent<Button>();
-        new GameObject("Icon").AddComponent<Image>().transform.SetParent(level.activateSpinButton.transform);
         level.roomButtons = new[] { new GameObject("LivingroomButton").AddComponent<Button>() };
         level.timeInerval = 60f;
         level.gameObject.SetActive(true);
