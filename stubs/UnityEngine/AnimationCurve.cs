@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's AnimationCurve and Keyframe (a curve of (time, value) keys, linear between them; nothing from the engine's maker copied).
 using System;
-using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,27 +19,16 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        private Keyframe[] curveKeys = new Keyframe[0];
+        private readonly Keyframe[] curveKeys = new Keyframe[0];
 
         public AnimationCurve()
         {
         }
 
+        // The keys are kept in time order.
         public AnimationCurve(params Keyframe[] keys)
         {
-            this.keys = keys;
-        }
-
-        // The keys in time order. Setting them sorts a copy.
-        public Keyframe[] keys
-        {
-            get { return (Keyframe[])curveKeys.Clone(); }
-            set
-            {
-                List<Keyframe> sorted = new List<Keyframe>(value ?? new Keyframe[0]);
-                sorted.Sort((a, b) => a.time.CompareTo(b.time));
-                curveKeys = sorted.ToArray();
-            }
+            curveKeys = keys.OrderBy(k => k.time).ToArray();
         }
 
         // Straight lines between keys; before the first key and after the last the value holds.

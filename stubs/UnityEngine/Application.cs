@@ -9,11 +9,9 @@ namespace UnityEngine
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "data");
-        /// <summary>The last URL opened and whether Quit was called, for the host to see.</summary>
-        public static string lastOpenedURL { get; private set; }
-        public static bool quitRequested { get; private set; }
-        public static void OpenURL(string url) { lastOpenedURL = url; }
-        public static void Quit() { quitRequested = true; }
+        /// <summary>No browser and no app to close here: both do nothing.</summary>
+        public static void OpenURL(string url) { }
+        public static void Quit() { }
     }
 
     public static class Screen

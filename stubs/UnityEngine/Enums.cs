@@ -3,44 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    // Keys that have a character use its code; the rest are numbered above them.
     public enum KeyCode
     {
         None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        A = 97,
-        B,
-        C,
-        D,
-        E,
-        F,
-        G,
-        H,
-        I,
-        J,
-        K,
-        L,
-        M,
-        N,
-        O,
-        P,
-        Q,
-        R,
-        S,
-        T,
-        U,
-        V,
-        W,
-        X,
-        Y,
-        Z,
-        UpArrow = 273,
-        DownArrow,
-        RightArrow,
-        LeftArrow,
-        Mouse0 = 323
+        Escape = 27
     }
 
     public enum ForceMode2D
@@ -54,44 +20,25 @@ namespace UnityEngine
     {
         None = 0,
         FreezePositionX = 1 << 1,
-        FreezePositionY = 1 << 2,
-        FreezePositionZ = 1 << 3,
-        FreezeRotationX = 1 << 4,
-        FreezeRotationY = 1 << 5,
-        FreezeRotationZ = 1 << 6,
-        FreezePosition = FreezePositionX | FreezePositionY | FreezePositionZ,
-        FreezeRotation = FreezeRotationX | FreezeRotationY | FreezeRotationZ,
-        FreezeAll = FreezePosition | FreezeRotation
+        FreezePositionZ = 1 << 3
     }
 
     public enum RuntimePlatform
     {
         OSXPlayer,
-        WindowsPlayer,
         IPhonePlayer,
-        Android,
-        LinuxPlayer
+        Android
     }
 
     public enum ScreenOrientation
     {
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        LandscapeLeft = 3
     }
 
     public enum TextAnchor
     {
-        UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleLeft = 3,
+        MiddleCenter = 4
     }
 }

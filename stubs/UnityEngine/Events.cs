@@ -28,12 +28,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        // Removes every registration of call.
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.RemoveAll(l => l == call);
-        }
-
         public override void RemoveAllListeners()
         {
             listeners.Clear();
@@ -56,11 +50,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.RemoveAll(l => l == call);
         }
 
         public override void RemoveAllListeners()

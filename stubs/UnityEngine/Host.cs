@@ -17,7 +17,6 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-        internal static readonly List<Invocation> invocationsEmpty = new List<Invocation>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -182,9 +181,8 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.IsAbstract) return null;
+                if (type.IsAbstract || type.Assembly != typeof(Host).Assembly && depth <= 0) return null;
                 var go = new GameObject(name);
-                if (type.Assembly != typeof(Host).Assembly && depth <= 0) return null;
                 go.SetActive(false);
                 Component c = go.AddComponent(type);
                 if (type.Assembly != typeof(Host).Assembly) Fill(c, depth - 1);

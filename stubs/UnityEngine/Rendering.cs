@@ -105,10 +105,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        /// <summary>How many particles were asked for so far.</summary>
-        public int emitted { get; private set; }
         public bool isPlaying { get; private set; }
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
     }

@@ -53,7 +53,7 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 foreach (GameObject go in Host.Objects())
-                    if (!go.keptOnLoad && ReferenceEquals(go.transform.parent, null) && !go.transform.root.gameObject.keptOnLoad) Object.Destroy(go);
+                    if (!go.keptOnLoad && ReferenceEquals(go.transform.parent, null)) Object.Destroy(go);
                 activeIndex = index;
             }
             int before = sceneForNewObjects;

@@ -34,13 +34,6 @@ public class AdTests : GameTest
         Frames(1);
     }
 
-    static GameObject Popup()
-    {
-        PopupReferences popup = Make<PopupReferences>();
-        popup.gameObject.AddComponent<RectTransform>();
-        return popup.gameObject;
-    }
-
     static void Tap(float x, float y)
     {
         Input.mousePosition = new Vector3(x, y);

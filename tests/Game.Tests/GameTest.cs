@@ -68,6 +68,50 @@ public abstract class GameTest : IDisposable
     protected static void Click(Button button) { button.onClick.Invoke(); }
     protected static T Add<T>(ref T[] array, T item) { Array.Resize(ref array, array.Length + 1); array[array.Length - 1] = item; return item; }
 
+    /// <summary>A new object of that name under parent (with none, at the top).</summary>
+    protected static GameObject Child(Transform parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent, false);
+        return child;
+    }
+
+    /// <summary>A new object under parent holding a T.</summary>
+    protected static T Child<T>(Transform parent, string name = "child") where T : Component
+    {
+        GameObject child = Child(parent, name);
+        return child.GetComponent<T>() ?? child.AddComponent<T>();
+    }
+
+    /// <summary>The player taps the screen where the pointer is: down for a frame, then up.</summary>
+    protected static void Tap()
+    {
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Release();
+    }
+
+    protected static void Release()
+    {
+        Input.SetMouseButton(0, false);
+        Frames(1);
+    }
+
+    /// <summary>The phone's back key.</summary>
+    protected static void Escape()
+    {
+        Input.PressKey(KeyCode.Escape);
+        Frames(1);
+    }
+
+    /// <summary>A pop-up prefab as the scene holds it: its references on a UI object.</summary>
+    protected static GameObject Popup()
+    {
+        PopupReferences popup = Make<PopupReferences>();
+        popup.gameObject.AddComponent<RectTransform>();
+        return popup.gameObject;
+    }
+
     /// <summary>The loader parses the data and opens scene 1, as a start of the game does.</summary>
     protected static void Load()
     {

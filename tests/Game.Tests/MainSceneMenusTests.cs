@@ -147,13 +147,13 @@ public class MainSceneMenusTests : GameTest
         }
         Assert.True(level.rateMenu.activeSelf);
 
-        Back();
+        Escape();
         Assert.False(level.rateMenu.activeSelf);
         Assert.False(level.exitMenu.activeSelf);
-        Back();
+        Escape();
         Assert.True(level.exitMenu.activeSelf);
         Assert.False(level.character.activeSelf);
-        Back();
+        Escape();
         Assert.False(level.exitMenu.activeSelf);
         Assert.True(level.character.activeSelf);
         Assert.Empty(Host.Errors);
@@ -299,7 +299,7 @@ public class MainSceneMenusTests : GameTest
 
         prefabs = new GameObject("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
-        cam = Part<Camera>("Main Camera");
+        cam = Child<Camera>(null, "Main Camera");
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
         audio = MakeAudio();
@@ -322,8 +322,8 @@ public class MainSceneMenusTests : GameTest
         level.initialHungerValue = hunger;
         level.initialWcValue = hygiene;
         level.initialSleepValue = sleep;
-        for (int i = 0; i < 5; i++) Add(ref level.roomButtons, Part<Button>("Room" + i));
-        for (int i = 0; i < 2; i++) Add(ref level.wcButtons, Part<Button>("WC" + i));
+        for (int i = 0; i < 5; i++) Add(ref level.roomButtons, Child<Button>(null, "Room" + i));
+        for (int i = 0; i < 2; i++) Add(ref level.wcButtons, Child<Button>(null, "WC" + i));
         level.baloon.name = "Baloon";
         level.baloon.AddComponent<BoxCollider>();
         level.baloon.AddComponent<Animator>();
@@ -358,7 +358,7 @@ public class MainSceneMenusTests : GameTest
     {
         potionPanel = Prefab<UsePotionScript>("PotionPanel");
         potionPanel.gameObject.AddComponent<Animator>();
-        Part<Text>("Price", potionPanel.buyWithGems.transform);
+        Child<Text>(potionPanel.buyWithGems.transform, "Price");
         level.potionMenuPrefab = potionPanel.gameObject;
     }
 
@@ -368,10 +368,10 @@ public class MainSceneMenusTests : GameTest
         for (int i = 0; i < 12; i++) wheel.prize.Add(i);
         for (int i = 0; i < 3; i++) wheel.animationCurves.Add(new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
         wheel.itemWonBg.AddComponent<RectTransform>();
-        Part<Image>("Shine", wheel.itemWonBg.transform);
-        Part<Image>("Rays", wheel.itemWonBg.transform);
+        Child<Image>(wheel.itemWonBg.transform, "Shine");
+        Child<Image>(wheel.itemWonBg.transform, "Rays");
         wheel.wheelHolder.AddComponent<RectTransform>();
-        Part<Image>("Potion", wheel.potionWons);
+        Child<Image>(wheel.potionWons, "Potion");
         level.spinMenuPrefab = wheel.gameObject;
     }
 
@@ -426,13 +426,6 @@ public class MainSceneMenusTests : GameTest
         return script;
     }
 
-    static T Part<T>(string name, Transform parent = null) where T : Component
-    {
-        GameObject part = new GameObject(name);
-        if (parent != null) part.transform.SetParent(parent, false);
-        return part.AddComponent<T>();
-    }
-
     /// <summary>A player returning with the given gems, level 1.</summary>
     static void ReturningPlayer(int gems)
     {
@@ -443,22 +436,10 @@ public class MainSceneMenusTests : GameTest
 
     AudioSource Source(int index) { return audio.transform.GetChild(index).GetComponent<AudioSource>(); }
 
-    static void Back()
-    {
-        Input.PressKey(KeyCode.Escape);
-        Frames(1);
-    }
-
     void Press(Vector3 world)
     {
         Input.mousePosition = cam.WorldToScreenPoint(world);
         Input.SetMouseButton(0, true);
-        Frames(1);
-    }
-
-    void Release()
-    {
-        Input.SetMouseButton(0, false);
         Frames(1);
     }
 }

@@ -218,16 +218,7 @@ public class MainSceneTests : GameTest
     static void Tap(Vector3 at)
     {
         Input.mousePosition = at;
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
-    }
-
-    static void Escape()
-    {
-        Input.PressKey(KeyCode.Escape);
-        Frames(1);
+        Tap();
     }
 
     static AudioClip LastSound()
@@ -323,12 +314,5 @@ public class MainSceneTests : GameTest
         }
         map.gameObject.SetActive(true);
         return map;
-    }
-
-    static T Child<T>(Transform parent, string name = "child") where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        return go.GetComponent<T>() ?? go.AddComponent<T>();
     }
 }

@@ -85,8 +85,7 @@ public class MenuAndTutorialTests : GameTest
         OpenMenu();
         Frames(1);
 
-        Input.PressKey(KeyCode.Escape);
-        Frames(1);
+        Escape();
 
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }

@@ -54,19 +54,6 @@ public class MiniGameTests : GameTest
         Seconds(seconds);
     }
 
-    static void Release()
-    {
-        Input.SetMouseButton(0, false);
-        Frames(1);
-    }
-
-    static void Tap()
-    {
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Release();
-    }
-
     static void Trigger(Component target, Component other)
     {
         target.SendMessage("OnTriggerEnter2D", other.GetComponent<Collider2D>());

@@ -630,13 +630,6 @@ public partial class MoreMiniGameTests : GameTest
         holder.tag = "MainCamera";
     }
 
-    static void Tap()
-    {
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        Input.SetMouseButton(0, false);
-        Frames(1);
-    }
 
     static Collider2D Named(string name) { return new GameObject(name).AddComponent<BoxCollider2D>(); }
     static void Trigger(Component target, string name) { target.SendMessage("OnTriggerEnter2D", Named(name)); }

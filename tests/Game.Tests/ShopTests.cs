@@ -454,13 +454,6 @@ public class ShopTests : GameTest
 
     static Sprite NamedSprite(string name) { return new Sprite { name = name }; }
 
-    static GameObject Child(Transform parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent, false);
-        return child;
-    }
-
     /// <summary>A prefab: kept under an inactive holder, outside the running scene.</summary>
     GameObject Prefab<T>() where T : Component
     {

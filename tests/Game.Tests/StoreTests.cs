@@ -18,8 +18,7 @@ public class StoreTests : GameTest
         Make<NativeADControl>();
         MakeAudio();
         PopUpManagerScript popups = Make<PopUpManagerScript>();
-        popups.notificationPopup = Make<PopupReferences>().gameObject;
-        popups.notificationPopup.AddComponent<RectTransform>();
+        popups.notificationPopup = Popup();
         purchaser = Make<Purchaser>();
         gemStore = Make<PrikazijLocCenu>();
 

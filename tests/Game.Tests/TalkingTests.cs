@@ -144,8 +144,7 @@ public class TalkingTests : GameTest
         level.GoToRecordingRoom();
         Assert.True(Microphone.IsRecording(null));
 
-        Input.PressKey(KeyCode.Escape);
-        Frames(1);
+        Escape();
 
         Assert.True(level.livingroomHolder.activeSelf);
         Assert.False(level.recorderRoomHolder.activeSelf);

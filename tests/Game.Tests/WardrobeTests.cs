@@ -59,13 +59,6 @@ public class WardrobeTests : GameTest
         Frames(1);
     }
 
-    static GameObject Popup()
-    {
-        PopupReferences popup = Make<PopupReferences>();
-        popup.gameObject.AddComponent<RectTransform>();
-        return popup.gameObject;
-    }
-
     /// <summary>A texture per item, or a model per item with its fitting place under positions.</summary>
     static List<TextureAsset> Items(string category, Transform positions)
     {
