@@ -146,6 +146,12 @@ namespace UnityEngine
                 a.qw * b.qw - a.qx * b.qx - a.qy * b.qy - a.qz * b.qz);
         }
 
+        // The turn back: for a unit quaternion, its conjugate.
+        internal static Quaternion Inverse(Quaternion q)
+        {
+            return new Quaternion(-q.qx, -q.qy, -q.qz, q.qw);
+        }
+
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
             Vector3 u = new Vector3(q.qx, q.qy, q.qz);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Transform and RectTransform: the hierarchy, with positions kept as values (rotation and scale are kept, not composed).
+// Stand-in for the Unity engine's Transform and RectTransform: the hierarchy, with local values kept and world position, rotation and scale composed through the parents.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,14 +13,20 @@ namespace UnityEngine
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
 
+        // A child's local position is scaled by its parent's world scale, then turned by its world rotation.
         public Vector3 position
         {
-            get { return ReferenceEquals(parentTransform, null) ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = ReferenceEquals(parentTransform, null) ? value : value - parentTransform.position; }
+            get { return ReferenceEquals(parentTransform, null) ? localPosition : parentTransform.position + parentTransform.rotation * Scaled(parentTransform.lossyScale, localPosition, false); }
+            set { localPosition = ReferenceEquals(parentTransform, null) ? value : Scaled(parentTransform.lossyScale, Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position), true); }
         }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
+        // Under an unturned parent the local rotation is the world one, so it keeps the Euler angles it was made from.
+        public Quaternion rotation
+        {
+            get { return ReferenceEquals(parentTransform, null) || parentTransform.rotation == Quaternion.identity ? localRotation : parentTransform.rotation * localRotation; }
+            set { localRotation = ReferenceEquals(parentTransform, null) || parentTransform.rotation == Quaternion.identity ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+        }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-        public Vector3 lossyScale { get { return localScale; } }
+        public Vector3 lossyScale { get { return ReferenceEquals(parentTransform, null) ? localScale : Scaled(parentTransform.lossyScale, localScale, false); } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -33,11 +39,18 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 world = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             if (!ReferenceEquals(parentTransform, null)) parentTransform.children.Remove(this);
             parentTransform = p;
             if (!ReferenceEquals(p, null)) p.children.Add(this);
-            if (worldPositionStays) position = world;
+            if (worldPositionStays)
+            {
+                position = world;
+                rotation = worldRotation;
+                localScale = ReferenceEquals(p, null) ? worldScale : Scaled(p.lossyScale, worldScale, true);
+            }
             if (!wasActive && gameObject.activeInHierarchy) gameObject.Activate();
             else if (wasActive && !gameObject.activeInHierarchy) gameObject.DeactivateTree(false);
         }
@@ -72,8 +85,15 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
         public Vector3 TransformPoint(Vector3 point)
         {
-            Vector3 s = localScale;
-            return position + rotation * new Vector3(point.x * s.x, point.y * s.y, point.z * s.z);
+            return position + rotation * Scaled(lossyScale, point, false);
+        }
+
+        // v multiplied (or, to undo a scale, divided) component by component by scale; as in the engine, a
+        // flat side (a scale of 0, as a Vector2 scale leaves on z) undoes to 0.
+        static Vector3 Scaled(Vector3 scale, Vector3 v, bool undo)
+        {
+            if (!undo) return new Vector3(v.x * scale.x, v.y * scale.y, v.z * scale.z);
+            return new Vector3(scale.x == 0f ? 0f : v.x / scale.x, scale.y == 0f ? 0f : v.y / scale.y, scale.z == 0f ? 0f : v.z / scale.z);
         }
 
         internal List<Transform> Children() { return new List<Transform>(children); }

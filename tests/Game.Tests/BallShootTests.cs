@@ -19,6 +19,8 @@ public partial class MoreMiniGameTests
         Assert.Equal(aim.normalized * 10f, game.ball.GetComponent<Rigidbody2D>().velocity);
         Assert.True(game.ball.activeSelf);
         Assert.Equal(first.cannonMouth.position, game.ball.transform.position);
+        // The mouth turns with the barrel: the ball leaves 0.6 along the aim.
+        Assert.Equal(0.6f, Vector3.Dot(game.ball.transform.position - game.cannon0.transform.position, aim.normalized), 3);
         Assert.Contains(game.fireSound, game.effectsAsrc.oneShots);
         Assert.False(first.dots.activeSelf);
 

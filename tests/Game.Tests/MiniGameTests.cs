@@ -582,11 +582,17 @@ public class MiniGameTests : GameTest
         return block;
     }
 
-    static void PlaceBlock(bool overTheStack)
+    /// <summary>
+    /// The player taps once the block is within that much of the one below (over the stack) or
+    /// past it; short frames let a tap land whole, so the next block, sized under it, is as wide.
+    /// </summary>
+    static void PlaceBlock(bool overTheStack, float within = 0.4f)
     {
         Transform block = UnityEngine.Object.FindObjectOfType<CubeScript>().transform;
-        for (int i = 0; i < 90 && (Mathf.Abs(block.localPosition.x) < 0.4f) != overTheStack; i++) Frames(1);
-        Tap();
+        for (int i = 0; i < 3600 && (Mathf.Abs(block.localPosition.x) < within) != overTheStack; i++) Frames(1, 1f / 1200f);
+        Input.SetMouseButton(0, true);
+        Frames(1, 1f / 1200f);
+        Release();
         Seconds(2.1f);
     }
 
@@ -620,7 +626,7 @@ public class MiniGameTests : GameTest
         StackMain stack = OpenStack();
         stack.StartGame();
         Seconds(0.6f);
-        for (int i = 0; i < 10; i++) PlaceBlock(true);
+        for (int i = 0; i < 10; i++) PlaceBlock(true, 0.01f);
         ads.IzAS_statusRewardVideo();
         PlaceBlock(false);
         AssertSaved(10, 1);

@@ -483,7 +483,12 @@ public partial class MoreMiniGameTests : GameTest
         TapAtFrame(54);
         Assert.Equal("2", game.scoreDisplay.text);
         Assert.Contains(game.rightInCenter, game.effectsAsrc.oneShots);
-        Assert.Equal(0.1f, game.player.localScale.y, 4);
+        Assert.Equal(0.1f, game.player.lossyScale.y, 4);
+        // The next tracks, across the last and of random length, are played the same way.
+        TapAtTheFarEnd(game);
+        TapAtTheFarEnd(game);
+        Assert.Equal("6", game.scoreDisplay.text);
+        Assert.False(game.gameOverMenu.activeSelf);
 
         Trigger(game, "Diamond");
         Assert.Equal("1", game.gemDisplay.text);
@@ -491,8 +496,8 @@ public partial class MoreMiniGameTests : GameTest
         Tap();
         Assert.True(game.gameOverMenu.activeSelf);
         Assert.False(game.player.GetComponent<SpriteRenderer>().enabled);
-        Assert.Equal("2", game.gameOverCoindDispay.text);
-        AssertHomeAndPaid(game.GoHome, 2, 1);
+        Assert.Equal("6", game.gameOverCoindDispay.text);
+        AssertHomeAndPaid(game.GoHome, 6, 1);
     }
 
     [Theory]
@@ -504,7 +509,7 @@ public partial class MoreMiniGameTests : GameTest
         CubeEscapeMainScript game = CubeEscape();
         game.StartGame();
         TapAtFrame(tapFrame);
-        Assert.Equal(length, game.player.localScale.y, 3);
+        Assert.Equal(length, game.player.lossyScale.y, 3);
         Assert.Equal(over, game.gameOverMenu.activeSelf);
         Assert.Equal(100 + (over ? score : 0), PlayerPrefs.GetInt("coins", 100));
         if (!over) Assert.Equal(score.ToString(), game.scoreDisplay.text);
@@ -526,7 +531,8 @@ public partial class MoreMiniGameTests : GameTest
     {
         CubeEscapeMainScript game = Make<CubeEscapeMainScript>(active: false);
         MainCamera(game.gameObject);
-        game.currentTrack.localScale = new Vector3(1f, 10f, 1f);
+        game.currentTrack.localScale = new Vector3(0.1f, 1f, 1f);
+        game.player.SetParent(game.currentTrack, false);
         game.player.localScale = new Vector3(1f, 0.1f, 1f);
         game.player.gameObject.AddComponent<SpriteRenderer>();
         new GameObject("Particles", typeof(ParticleSystem)).transform.SetParent(game.player);
@@ -540,6 +546,19 @@ public partial class MoreMiniGameTests : GameTest
     {
         Frames(frame - 1);
         Tap();
+    }
+
+    /// <summary>Short frames until the player, seen in the world, fills the far end of its track, then a tap.</summary>
+    static void TapAtTheFarEnd(CubeEscapeMainScript game)
+    {
+        Transform player = game.player, track = player.parent;
+        Vector3 along = track.lossyScale.x > track.lossyScale.y ? Vector3.right : Vector3.up;
+        float room = Vector3.Dot(track.lossyScale - player.lossyScale, along) * 0.5f;
+        float end = Vector3.Dot(track.position, along) + (Vector3.Dot(player.position - track.position, along) < 0f ? room : -room);
+        for (int i = 0; i < 2400 && Mathf.Abs(Vector3.Dot(player.position, along) - end) > 0.005f; i++) Frames(1, 1f / 120f);
+        Input.SetMouseButton(0, true);
+        Frames(1, 1f / 120f);
+        Release();
     }
 
     // ---------- GeometryDash (scene 18) ----------
