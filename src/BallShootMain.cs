@@ -65,6 +65,7 @@ public class BallShootMain : MonoBehaviour
     void Awake()
     {
         Instance = this;
+        gameOn = false;
         cannon0.GetComponent<CannonScript>().DeactivateDots();
 		cannon1.GetComponent<CannonScript>().DeactivateDots();
         currentActiveCannon = cannon0;
@@ -291,6 +292,7 @@ public class BallShootMain : MonoBehaviour
         // Each finished round adds 0.1 happiness, kept within 0 to 1.
         S_HappinesManager.currentHappinesLevel += 0.1f;
         S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+        S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
         CoinAndLevelManager.SaveCoinsAndGems();
     }
 

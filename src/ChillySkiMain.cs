@@ -289,6 +289,7 @@ public class ChillySkiMain : MonoBehaviour
             // becomes 1.
             S_HappinesManager.currentHappinesLevel += 0.1f;
             S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+            S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
             CoinAndLevelManager.SaveCoinsAndGems();
         }
@@ -324,8 +325,8 @@ public class ChillySkiMain : MonoBehaviour
                 secondChanceFill.fillAmount = timer * 0.333333f;
                 yield return null;
             }
-            // clickedContinue is set only by a finished ad. Without it, timing out ends the run
-            // through GameOver.
+            // clickedContinue is set by a Continue tap, whose video FinishWatching checks. Without
+            // it, timing out ends the run through GameOver.
             if(!clickedContinue)
             {
                 usedSecondChance = true;
@@ -342,6 +343,7 @@ public class ChillySkiMain : MonoBehaviour
 
     public void Continue()
     {
+        clickedContinue = true;
         secondChanceMenu.SetActive(false);
         AdManager.ShowRewardVideo();
         // Waits one second, then checks whether the ad reported it finished.

@@ -600,6 +600,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 
 		S_HappinesManager.currentHappinesLevel += 0.1f; 
 		S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(  S_HappinesManager.currentHappinesLevel);
+		S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
 		CoinAndLevelManager.SaveCoinsAndGems();
 	}

@@ -394,6 +394,7 @@ public class DropTheBallMain : MonoBehaviour
 
 		S_HappinesManager.currentHappinesLevel += 0.1f;
 		S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+		S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
 		CoinAndLevelManager.SaveCoinsAndGems();
 

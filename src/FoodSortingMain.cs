@@ -332,6 +332,7 @@ public class FoodSortingMain : MonoBehaviour {
 
 		S_HappinesManager.currentHappinesLevel+=0.1f;
 		S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+		S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
 		CoinAndLevelManager.SaveCoinsAndGems();
 	}

@@ -218,6 +218,7 @@ public class FootballScript : MonoBehaviour
 				// Happiness rises by 0.1 on either result and is clamped to the 0..1 range.
 				S_HappinesManager.currentHappinesLevel +=0.1F;
 				S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+				S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 				effectsAsrc.PlayOneShot(gameOverSound);
 		
 				winLoseText.text = "You Lose";
@@ -240,6 +241,7 @@ public class FootballScript : MonoBehaviour
 			{
 				S_HappinesManager.currentHappinesLevel +=0.1F;
 				S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+				S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 				// Availability is requested before the button is shown; the value read below may
 				// still be from an earlier check.
 				AdManager.CheckIfVideoAvailable();
@@ -289,6 +291,7 @@ public class FootballScript : MonoBehaviour
 			{
 				S_HappinesManager.currentHappinesLevel +=0.1F;
 				S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+				S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 				playerWinsText.text = "Yellow Player Wins";
 				effectsAsrc.PlayOneShot(gameWonSound);
 				playerWinsText.color = Color.yellow;
@@ -307,6 +310,7 @@ public class FootballScript : MonoBehaviour
 			{
 				S_HappinesManager.currentHappinesLevel +=0.1F;
 				S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+				S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 				playerWinsText.text = "Blue Player Wins";
 				effectsAsrc.PlayOneShot(gameWonSound);
 				playerWinsText.color = Color.blue;

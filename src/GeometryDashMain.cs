@@ -317,6 +317,7 @@ public class GeometryDashMain : MonoBehaviour
 
 		S_HappinesManager.currentHappinesLevel +=0.1F;
 		S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+		S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
 
 		CoinAndLevelManager.SaveCoinsAndGems();

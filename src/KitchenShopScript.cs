@@ -1057,9 +1057,9 @@ public class KitchenShopScript : MonoBehaviour
         }
         else
         {
-            // The loop runs restores + 1 times, adding 0.01 per frame and clamping to 1. Example:
-            // restores 20 from 0.5 gives 0.71 after 21 frames.
-            while (ctrl <= ownedFood[index].restores)
+            // The loop runs restores times, adding 0.01 per frame and clamping to 1. Example:
+            // restores 20 from 0.5 gives 0.7 after 20 frames.
+            while (ctrl < ownedFood[index].restores)
             {
                 ctrl++;
                 S_HungerManager.currentHungerLevel += 0.01f;

@@ -1863,16 +1863,19 @@ public class LevelManagerScript : MonoBehaviour
 	/// Animates the bar toward (xp + gain) / required. The part above 1 is carried into the next
 	/// level as a fraction of the new level's requirement. Example: xp 80 + 40 of 100 fills to 1
 	/// with overflow 0.2; with a new requirement of 150, ceil(150 * 0.2) = 30 XP carries over.
+	/// A level-up by another gain while this one fills ends this one: its overflow was worked out
+	/// for the old level.
 	/// </summary>
 	IEnumerator NewLerpXP (int _xpInc)
 	{
+		int startLevel = CoinAndLevelManager.currentLevel.level;
 		float nextFillAmount = 0;
 		nextFillAmount = ((float)(CoinAndLevelManager.xp + _xpInc) / (float)CoinAndLevelManager.nextLevel.xpRequired);
 		float overflow = nextFillAmount - 1f;
 		nextFillAmount = Mathf.Clamp01 (nextFillAmount);
 
 		CoinAndLevelManager.xp += _xpInc;
-		while (xpFillDisplay.fillAmount < nextFillAmount) {
+		while (xpFillDisplay.fillAmount < nextFillAmount && CoinAndLevelManager.currentLevel.level == startLevel) {
 			particles.gameObject.SetActive (true);
 			// The bar moves 0.1 of its length per second, so a full bar takes 10 s.
 			xpFillDisplay.fillAmount = Mathf.MoveTowards (xpFillDisplay.fillAmount, nextFillAmount, 0.1f * Time.deltaTime);
@@ -1883,7 +1886,7 @@ public class LevelManagerScript : MonoBehaviour
 		}
 		// didLevelUp blocks a second level-up until the carry-over animation in LerpOnLevelUp
 		// finishes.
-		if (overflow > 0 && !didLevelUp) {
+		if (overflow > 0 && !didLevelUp && CoinAndLevelManager.currentLevel.level == startLevel) {
 			didLevelUp = true;
 			CoinAndLevelManager.LevelUP ();
 			BruteUpdateDisplays (0, 0, CoinAndLevelManager.nextLevel.xpRequired, CoinAndLevelManager.currentLevel.level);

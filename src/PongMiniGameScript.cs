@@ -314,6 +314,7 @@ public class PongMiniGameScript : MonoBehaviour
             S_HappinesManager.currentHappinesLevel += 0.1f;
             // Happiness rises by 0.1 per finished game and is kept within 0 to 1.
             S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+            S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
             CoinAndLevelManager.SaveCoinsAndGems();
         }
     }
@@ -354,6 +355,7 @@ public class PongMiniGameScript : MonoBehaviour
 
     public void Continue()
     {
+        clickedContinue = true;
         secondChanceMenu.SetActive(false);
         AdManager.ShowRewardVideo();
         // The result is checked one second later, which assumes the ad flag has been set by then.

@@ -257,6 +257,7 @@ public class SnakeCamControl : MonoBehaviour
             gameOn = false;
             S_HappinesManager.currentHappinesLevel += 0.1f;
             S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+            S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
             CoinAndLevelManager.SaveCoinsAndGems();
         }
     }
@@ -292,6 +293,7 @@ public class SnakeCamControl : MonoBehaviour
 
     public void Continue()
     {
+        clickedContinue = true;
         secondChanceMenu.SetActive(false);
         AdManager.ShowRewardVideo();
         Invoke("FinishWatching", 1f);

@@ -339,6 +339,7 @@ public class SpaceShooterScript : MonoBehaviour
             
             S_HappinesManager.currentHappinesLevel += 0.1f;
             S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+            S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
             CoinAndLevelManager.SaveCoinsAndGems();
         }
         else
@@ -383,6 +384,7 @@ public class SpaceShooterScript : MonoBehaviour
 
     public void Continue()
     {
+        clickedContinue = true;
         secondChanceMenu.SetActive(false);
         AdManager.ShowRewardVideo();
 
@@ -396,7 +398,6 @@ public class SpaceShooterScript : MonoBehaviour
         {
             clickedContinue = true;
             usedSecondChance = true;
-            // Setting clickedContinue is what makes the running countdown skip its GameOver call.
             StopCoroutine(ActivateSecondChance());
             exitMenu.SetActive(false);
             playerDeath.SetActive(false);

@@ -388,6 +388,7 @@ public class StackMain : MonoBehaviour
         S_HappinesManager.currentHappinesLevel += 0.1f;
         // The bonus is capped so happiness stays in 0 to 1.
         S_HappinesManager.currentHappinesLevel = Mathf.Clamp01(S_HappinesManager.currentHappinesLevel);
+        S_HappinesManager.SetState(S_HappinesManager.currentHappinesLevel);
 
 
         CoinAndLevelManager.SaveCoinsAndGems();

@@ -62,6 +62,20 @@ public partial class MoreMiniGameTests
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void BallShootPickedAgainAfterLeavingThroughThePauseMenuWaitsForStart()
+    {
+        BallShootMain game = BallShoot();
+        game.StartGame();
+        Seconds(0.2f);
+        Escape();
+        game.GoHome();
+
+        game = BallShoot();
+        Aim(new Vector3(600f, 1000f), new Vector3(740f, 1360f));
+        Assert.False(game.ball.activeSelf);
+    }
+
     static BallShootMain BallShoot()
     {
         BallShootMain game = Make<BallShootMain>(active: false);

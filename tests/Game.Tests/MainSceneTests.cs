@@ -58,6 +58,37 @@ public class MainSceneTests : GameTest
     }
 
     [Fact]
+    public void ReachingLevelThirtyTwoFindsTheNextLevelInTheTable()
+    {
+        PlayerPrefs.SetString("lastStart", DateTime.Now.ToBinary().ToString());
+        PlayerPrefs.SetInt("level", 31);
+        PlayerPrefs.SetInt("xp", 3099);
+        LevelManagerScript level = StartScene();
+
+        level.XpChange(2);
+        Seconds(1);
+        Assert.Equal("32", level.levelDisplay.text);
+        Assert.Equal("1/3200", level.xpDisplay.text);
+        Assert.Equal(400, PlayerPrefs.GetInt("coins"));
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AMiniGamesHappinessIsStillThereBackHome()
+    {
+        SaveNeeds(0.5f, 0.5f, 0.5f, 0.5f);
+        LevelManagerScript level = StartScene();
+        level.ShowMiniGamesMenu();
+        BallJumpMain game = MoreMiniGameTests.BallJump();
+        game.StartGame();
+        MoreMiniGameTests.Collide(game.player, "Obstacle(Clone)");
+        game.GoHome();
+
+        level = StartScene();
+        Assert.Equal(0.6f, level.happinesDisplay.fillAmount, 3);
+    }
+
+    [Fact]
     public void TappingTheHeadAndTheStomachPlaysTheirReactions()
     {
         LevelManagerScript level = StartScene();

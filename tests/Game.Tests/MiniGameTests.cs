@@ -64,6 +64,18 @@ public class MiniGameTests : GameTest
         target.SendMessage("OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>()));
     }
 
+    /// <summary>With a video ready the player dies, taps Continue in the offer's last second and watches the video through.</summary>
+    static void ContinueLate(AdManager ads, GameObject offer, Action die, Action tapContinue)
+    {
+        ads.IzAS_statusRewardVideo();
+        die();
+        for (int i = 0; i < 300 && !offer.activeSelf; i++) Frames(1);
+        Seconds(2.5f);
+        tapContinue();
+        ads.IzAS_OdgledaoVideo();
+        Seconds(1.5f);
+    }
+
     static PopUpManagerScript MakePopupsInTheMainScene()
     {
         SceneManager.LoadScene(1);
@@ -227,6 +239,24 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void PongContinueTappedInTheOffersLastSecondPlaysOnAndPaysOnce()
+    {
+        Wallet(0, 0);
+        AdManager ads = Make<AdManager>();
+        PongMiniGameScript pong = OpenPong();
+        pong.StartGame();
+        HitPaddle(pong, 4);
+        ContinueLate(ads, pong.secondChanceMenu, () => LoseAllLives(pong), pong.Continue);
+        Assert.False(pong.gameOverMenu.activeSelf);
+        Assert.Equal("3", pong.lifes.text);
+
+        HitPaddle(pong, 2);
+        LoseAllLives(pong);
+        Assert.Equal("6", pong.gameOverCoindDispay.text);
+        AssertSaved(6, 0);
+    }
+
+    [Fact]
     public void PongAddsABallEveryEightHitsPerBallUpToThree()
     {
         PongMiniGameScript pong = OpenPong();
@@ -335,6 +365,22 @@ public class MiniGameTests : GameTest
         CrashIntoShip(ship);
         Assert.Equal("1", ship.gameOverDiamondDispay.text);
         AssertSaved(shot - 1, 1);
+    }
+
+    [Fact]
+    public void SpaceShooterContinueTappedInTheOffersLastSecondPlaysOnWithoutPaying()
+    {
+        Wallet(0, 0);
+        AdManager ads = Make<AdManager>();
+        SpaceShooterScript ship = OpenSpaceShooter();
+        ship.StartGame();
+        Seconds(1.1f);
+        ShootDown(FirstMeteor(ship), ship);
+        ContinueLate(ads, ship.secondChanceMenu, () => CrashIntoShip(ship), ship.Continue);
+
+        Assert.False(ship.gameOverMenu.activeSelf);
+        Assert.Equal("3", ship.livesDisplay.text);
+        Assert.Equal((0, 0), (CoinAndLevelManager.totalCoins, CoinAndLevelManager.totalGems));
     }
 
     // Snake-vs-Block
@@ -449,6 +495,20 @@ public class MiniGameTests : GameTest
 
         Assert.Equal("1", game.gameOverDiamondDispay.text);
         AssertSaved(0, 1);
+    }
+
+    [Fact]
+    public void SnakeContinueTappedInTheOffersLastSecondPlaysOnWithoutPaying()
+    {
+        AdManager ads = Make<AdManager>();
+        SnakeCamControl game = OpenSnake();
+        game.StartGame();
+        Frames(1);
+        ContinueLate(ads, game.secondChanceMenu, () => Trigger(head, Cheapest(game.blocksGroups[0], false)), game.Continue);
+
+        Assert.False(game.gameOverMenu.activeSelf);
+        Assert.False(game.secondChanceMenu.activeSelf);
+        Assert.False(PlayerPrefs.HasKey("coins"));
     }
 
     // Football

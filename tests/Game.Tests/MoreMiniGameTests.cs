@@ -368,6 +368,25 @@ public partial class MoreMiniGameTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void ChillySkiContinueTappedInTheOffersLastSecondSkisOnWithoutPaying()
+    {
+        ChillySkiMain game = ChillySki();
+        game.StartGame();
+        Seconds(1.5f);
+        AdManager ads = Make<AdManager>();
+        ads.IzAS_statusRewardVideo();
+        Trigger(game.playerRB, "Death");
+        Seconds(2.5f);
+        game.Continue();
+        ads.IzAS_OdgledaoVideo();
+        Seconds(1.5f);
+
+        Assert.False(game.gameOverMenu.activeSelf);
+        Assert.NotEqual(Vector2.zero, game.playerRB.velocity);
+        Assert.False(PlayerPrefs.HasKey("coins"));
+    }
+
     static ChillySkiMain ChillySki()
     {
         ChillySkiMain game = Make<ChillySkiMain>(active: false);
@@ -455,7 +474,7 @@ public partial class MoreMiniGameTests : GameTest
         Assert.Equal(watched ? "2" : "1", game.gameOverCoindDispay.text);
     }
 
-    static BallJumpMain BallJump()
+    internal static BallJumpMain BallJump()
     {
         BallJumpMain game = Make<BallJumpMain>(active: false);
         MainCamera(game.gameObject);
@@ -652,7 +671,7 @@ public partial class MoreMiniGameTests : GameTest
 
     static Collider2D Named(string name) { return new GameObject(name).AddComponent<BoxCollider2D>(); }
     static void Trigger(Component target, string name) { target.SendMessage("OnTriggerEnter2D", Named(name)); }
-    static void Collide(Component target, string name) { target.SendMessage("OnCollisionEnter2D", new Collision2D(Named(name))); }
+    internal static void Collide(Component target, string name) { target.SendMessage("OnCollisionEnter2D", new Collision2D(Named(name))); }
 
     /// <summary>Home loads the mini-game menu; the earnings were added to the wallet and written to disk.</summary>
     void AssertHomeAndPaid(Action goHome, int coins, int gems)

@@ -62,11 +62,30 @@ public class ShopTests : GameTest
         DragFood(0, kitchen.petMouth.position);
         Seconds(4);
 
-        Assert.Equal(0.71f, level.hungerDisplay.fillAmount, 3);
+        Assert.Equal(0.7f, level.hungerDisplay.fillAmount, 3);
         Assert.Equal("20/100", level.xpDisplay.text);
         Assert.Equal("1", PlateCount(0));
         Assert.Equal(1, PlayerPrefs.GetInt("Fruits0"));
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void APotionFromTheKitchenLevelsUpOnceAndCarriesTheRest()
+    {
+        SavedGame(2, 500, 20);
+        PlayerPrefs.SetInt("xp", 197);
+        PlayerPrefs.SetFloat("lastHappinesLevel", 0.64f);
+        PlayerPrefs.SetInt("Potions0", 1);
+        StartGame();
+        level.GoToKitchen();
+        Frames(1);
+
+        DragFood(0, kitchen.petMouth.position);
+        Seconds(25);
+
+        Assert.Equal("3", level.levelDisplay.text);
+        Assert.Equal("33/300", level.xpDisplay.text);
+        Assert.Equal((3, 33, 610), (PlayerPrefs.GetInt("level"), PlayerPrefs.GetInt("xp"), PlayerPrefs.GetInt("coins")));
     }
 
     [Fact]
@@ -367,6 +386,7 @@ public class ShopTests : GameTest
         shop.fruits.AddRange(new[] { FoodItem("Apple", 10, 0, 20), FoodItem("Melon", 0, 3, 30), FoodItem("Cherry", -1, 2, 10) });
         shop.deserts.Add(FoodItem("Cake", 40, 0, 25));
         shop.mixerFood.AddRange(new[] { FoodItem("Salad", 0, 0, 15), FoodItem("Soup", 0, 0, 15) });
+        shop.potions.Add(FoodItem("Happiness Potion", 0, 5, 0));
         for (int i = 0; i < 3; i++)
         {
             Transform price = Child(shop.transform, "price" + i).transform;
