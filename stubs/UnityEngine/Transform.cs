@@ -22,8 +22,8 @@ namespace UnityEngine
         // Under an unturned parent the local rotation is the world one, so it keeps the Euler angles it was made from.
         public Quaternion rotation
         {
-            get { return ReferenceEquals(parentTransform, null) || parentTransform.rotation == Quaternion.identity ? localRotation : parentTransform.rotation * localRotation; }
-            set { localRotation = ReferenceEquals(parentTransform, null) || parentTransform.rotation == Quaternion.identity ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+            get { Quaternion turn = ParentRotation(); return turn == Quaternion.identity ? localRotation : turn * localRotation; }
+            set { Quaternion turn = ParentRotation(); localRotation = turn == Quaternion.identity ? value : Quaternion.Inverse(turn) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
         public Vector3 lossyScale { get { return ReferenceEquals(parentTransform, null) ? localScale : Scaled(parentTransform.lossyScale, localScale, false); } }
@@ -87,6 +87,8 @@ namespace UnityEngine
         {
             return position + rotation * Scaled(lossyScale, point, false);
         }
+
+        Quaternion ParentRotation() { return ReferenceEquals(parentTransform, null) ? Quaternion.identity : parentTransform.rotation; }
 
         // v multiplied (or, to undo a scale, divided) component by component by scale; as in the engine, a
         // flat side (a scale of 0, as a Vector2 scale leaves on z) undoes to 0.

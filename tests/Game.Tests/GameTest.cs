@@ -83,11 +83,11 @@ public abstract class GameTest : IDisposable
         return child.GetComponent<T>() ?? child.AddComponent<T>();
     }
 
-    /// <summary>The player taps the screen where the pointer is: down for a frame, then up.</summary>
-    protected static void Tap()
+    /// <summary>The player taps the screen where the pointer is: down for a frame (of that length), then up.</summary>
+    protected static void Tap(float deltaTime = 1f / 30f)
     {
         Input.SetMouseButton(0, true);
-        Frames(1);
+        Frames(1, deltaTime);
         Release();
     }
 
@@ -102,6 +102,18 @@ public abstract class GameTest : IDisposable
     {
         Input.PressKey(KeyCode.Escape);
         Frames(1);
+    }
+
+    /// <summary>With a video ready the player dies, taps Continue in the offer's last second and watches the video through.</summary>
+    protected static void ContinueLate(AdManager ads, GameObject offer, Action die, Action tapContinue)
+    {
+        ads.IzAS_statusRewardVideo();
+        die();
+        for (int i = 0; i < 300 && !offer.activeSelf; i++) Frames(1);
+        Seconds(2.5f);
+        tapContinue();
+        ads.IzAS_OdgledaoVideo();
+        Seconds(1.5f);
     }
 
     /// <summary>A pop-up prefab as the scene holds it: its references on a UI object.</summary>

@@ -64,18 +64,6 @@ public class MiniGameTests : GameTest
         target.SendMessage("OnCollisionEnter2D", new Collision2D(other.GetComponent<Collider2D>()));
     }
 
-    /// <summary>With a video ready the player dies, taps Continue in the offer's last second and watches the video through.</summary>
-    static void ContinueLate(AdManager ads, GameObject offer, Action die, Action tapContinue)
-    {
-        ads.IzAS_statusRewardVideo();
-        die();
-        for (int i = 0; i < 300 && !offer.activeSelf; i++) Frames(1);
-        Seconds(2.5f);
-        tapContinue();
-        ads.IzAS_OdgledaoVideo();
-        Seconds(1.5f);
-    }
-
     static PopUpManagerScript MakePopupsInTheMainScene()
     {
         SceneManager.LoadScene(1);
@@ -650,9 +638,7 @@ public class MiniGameTests : GameTest
     {
         Transform block = UnityEngine.Object.FindObjectOfType<CubeScript>().transform;
         for (int i = 0; i < 3600 && (Mathf.Abs(block.localPosition.x) < within) != overTheStack; i++) Frames(1, 1f / 1200f);
-        Input.SetMouseButton(0, true);
-        Frames(1, 1f / 1200f);
-        Release();
+        Tap(1f / 1200f);
         Seconds(2.1f);
     }
 

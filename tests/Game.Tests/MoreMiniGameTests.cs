@@ -374,13 +374,7 @@ public partial class MoreMiniGameTests : GameTest
         ChillySkiMain game = ChillySki();
         game.StartGame();
         Seconds(1.5f);
-        AdManager ads = Make<AdManager>();
-        ads.IzAS_statusRewardVideo();
-        Trigger(game.playerRB, "Death");
-        Seconds(2.5f);
-        game.Continue();
-        ads.IzAS_OdgledaoVideo();
-        Seconds(1.5f);
+        ContinueLate(Make<AdManager>(), game.secondChanceMenu, () => Trigger(game.playerRB, "Death"), game.Continue);
 
         Assert.False(game.gameOverMenu.activeSelf);
         Assert.NotEqual(Vector2.zero, game.playerRB.velocity);
@@ -575,9 +569,7 @@ public partial class MoreMiniGameTests : GameTest
         float room = Vector3.Dot(track.lossyScale - player.lossyScale, along) * 0.5f;
         float end = Vector3.Dot(track.position, along) + (Vector3.Dot(player.position - track.position, along) < 0f ? room : -room);
         for (int i = 0; i < 2400 && Mathf.Abs(Vector3.Dot(player.position, along) - end) > 0.005f; i++) Frames(1, 1f / 120f);
-        Input.SetMouseButton(0, true);
-        Frames(1, 1f / 120f);
-        Release();
+        Tap(1f / 120f);
     }
 
     // ---------- GeometryDash (scene 18) ----------
