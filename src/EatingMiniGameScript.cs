@@ -27,6 +27,7 @@ public class EatingMiniGameScript : MonoBehaviour {
 	int _itemsToEatToGetBonus;
 
 	bool pause;
+	Coroutine countdown;
 
 	[Header("Score Section")]
 	public Text currentScoreDisplay;
@@ -59,7 +60,8 @@ public class EatingMiniGameScript : MonoBehaviour {
 		resetPanel.SetActive(false);
 		tapToStartMenu.SetActive(false);
 		gameOverMenu.SetActive(false);
-		StartCoroutine(TimerCountdown());
+		pause = false;
+		countdown = StartCoroutine(TimerCountdown());
 	}
 
 	public void ResetGame() {
@@ -93,6 +95,7 @@ public class EatingMiniGameScript : MonoBehaviour {
 		timerDisplay.text = timeForLevel.ToString();
 
 		foodHolder.anchoredPosition = Vector3.zero;
+		moving = false;
 	}
 
 	void InitFood(int amout) {
@@ -201,7 +204,8 @@ public class EatingMiniGameScript : MonoBehaviour {
 	public void Resume() {
 		resetPanel.SetActive(false);
 		pause = false;
-		StartCoroutine(TimerCountdown());
+		if(countdown != null) StopCoroutine(countdown);
+		countdown = StartCoroutine(TimerCountdown());
 	}
 
 	void GameOver() {

@@ -134,6 +134,7 @@ public class FoodSortingMain : MonoBehaviour {
 		bonusDiamond.SetActive(false);
 		gameOverMenu.SetActive(false);
 		exitMenu.SetActive(false);
+		numberOfReplays++;
 		if(numberOfReplays == 3) {
 			numberOfReplays = 0;
 			AdManager.ShowInterstitial();
@@ -196,7 +197,7 @@ public class FoodSortingMain : MonoBehaviour {
 			if(mainMenu.activeSelf) {
 				GoHome();
 			}
-			else if(gameMenu.gameObject.activeSelf) {
+			else if(gameMenu.gameObject.activeSelf && !exitMenu.activeSelf) {
 				Time.timeScale = 0f;
 				exitMenu.SetActive(true);
 			}
@@ -244,16 +245,18 @@ public class FoodSortingMain : MonoBehaviour {
 	}
 
 	public void SortItems(int basketId) {
-		// Input is ignored between reaching the level goal and the next level loading.
-		if(!calledLvlUp) {
+		// Input is ignored between reaching the level goal and the next level loading, and while
+		// no item is left to sort.
+		if(!calledLvlUp && collectCtrl < spawnedObjects.Count) {
 		// collectCtrl points at the oldest item not yet sorted or dropped, so items must be sorted
 		// in spawn order.
 		if(comparisonImages[basketId].sprite == spawnedObjects[collectCtrl].GetComponent<Image>().sprite) {
 			spawnedObjects[collectCtrl].AsignBasket(basketId);
 			collectCtrl++;
 			AddOneScore();
-			// Uses greater-than, so the level ends one collect after collectsReq is reached.
-			if(collects > levels[currLevel].collectsReq) {
+			// Uses greater-than, so the level ends one collect after collectsReq is reached; the last
+			// level goes on.
+			if(currLevel < levels.Length - 1 && collects > levels[currLevel].collectsReq) {
 				calledLvlUp = true;
 				Invoke("DelayedLvlUp", 0.75f);
 			}
@@ -298,6 +301,7 @@ public class FoodSortingMain : MonoBehaviour {
 	}
 
 	public void GameOver() {
+		CancelInvoke("GenerateMovingObjects");
 		AdManager.CheckIfVideoAvailable();
 		effectsAsrc.PlayOneShot(gameOverSound);
 		for(int i = 0; i < movingObjects.Length; i++) {

@@ -130,9 +130,10 @@ public class FootballScript : MonoBehaviour
 		s_score		= score;
 		
 
-		// Scores are static and survive a scene reload, so they are zeroed here.
+		// Scores and gameOn are static and survive a scene reload, so they are reset here.
 		p1Score = 0;
 		p2Score = 0;
+		gameOn = false;
 
 		RefresPlayerScore();
 
@@ -157,7 +158,7 @@ public class FootballScript : MonoBehaviour
 			{
 				GoHome();
 			}
-			else if (gamePanel.activeSelf)
+			else if (gamePanel.activeSelf && !exitMenu.activeSelf && !gameOverMenu.activeSelf)
 			{
 				// Pausing sets the time scale to 0, which also stops FixedUpdate for the AI;
 				// ResumeGame restores it to 1.

@@ -143,6 +143,39 @@ public class MiniGameTests : GameTest
         Assert.Equal(5, PlayerPrefs.GetInt("bestScoreForEating"));
     }
 
+    [Fact]
+    public void EatingTimerTicksOnceAfterAQuickResumeAndRunsInAGameStartedFromThePause()
+    {
+        EatingMiniGameScript game = OpenEating();
+        game.StartGame();
+        Seconds(1.5f);
+        Escape();
+        game.Resume();
+        Seconds(1.3f);
+        Assert.Equal("8", game.timerDisplay.text);
+
+        Escape();
+        game.StartGame();
+        Seconds(1.1f);
+        Assert.Equal("9", game.timerDisplay.text);
+    }
+
+    [Fact]
+    public void EatingCountsTheFirstTapOfANewGameAfterOneEndedMidSlide()
+    {
+        EatingMiniGameScript game = OpenEating();
+        game.StartGame();
+        game.Eat(game.foodHolder.GetChild(0).name);
+        Frames(1);
+        string wrong = game.foodHolder.GetChild(0).name == "Pie" ? "Apple" : "Pie";
+        for (int i = 0; i < 5; i++) game.Eat(wrong);
+        Assert.True(game.gameOverMenu.activeSelf);
+
+        game.StartGame();
+        game.Eat(game.foodHolder.GetChild(0).name);
+        Assert.Equal("1", game.currentScoreDisplay.text);
+    }
+
     // Pong
 
     PongMiniGameScript OpenPong()
@@ -597,6 +630,26 @@ public class MiniGameTests : GameTest
         Assert.False(football.watchVideoButton.activeSelf);
         Assert.Equal(100, CoinAndLevelManager.totalCoins);
         Assert.False(PlayerPrefs.HasKey("coins"));
+    }
+
+    [Fact]
+    public void FootballEscapeResumesAPauseAndOpensTheExitMenuAfterTheMatch()
+    {
+        FootballScript football = OpenFootball();
+        football.StartGame(true);
+        Escape();
+        Assert.True(football.exitMenu.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Escape();
+        Assert.False(football.exitMenu.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        Goals(football, "LeftGoal", 3);
+        Escape();
+        Assert.True(football.exitMenu.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Escape();
+        Assert.False(football.exitMenu.activeSelf);
     }
 
     // Stack

@@ -84,6 +84,32 @@ public partial class MoreMiniGameTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void FoodSortKeepsScoringPastTheGoalOfTheLastLevel()
+    {
+        FoodSortingMain game = FoodSort(new FoodSortLevel { activeButtons = 2, collectsReq = 1, spawnRate = 0.5f, speed = 2f });
+        game.StartGame();
+        for (int i = 0; i < 3; i++)
+        {
+            Frames(1);
+            game.SortItems(BasketFor(game, game.movingObjects[i]));
+            Seconds(0.8f);
+        }
+        Assert.Equal("3", game.scoreDisplay.text);
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void FoodSortShowsAnInterstitialOnEveryThirdReplay()
+    {
+        FoodSortingMain game = FoodSort(new FoodSortLevel { activeButtons = 2, collectsReq = 10, spawnRate = 1f, speed = 2f });
+        game.StartGame();
+        for (int i = 0; i < 2; i++) game.Replay();
+        Assert.DoesNotContain("Eclipse_Reklame", AndroidJavaObject.Calls);
+        game.Replay();
+        Assert.Single(AndroidJavaObject.Calls, "Eclipse_Reklame");
+    }
+
     static FoodSortingMain FoodSort(params FoodSortLevel[] levels)
     {
         FoodSortingMain game = Make<FoodSortingMain>(active: false);
