@@ -164,7 +164,7 @@ public class BallJumpMain : MonoBehaviour {
         {
             if (startMenu.activeSelf)
                 GoHome();
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 Time.timeScale = 0;
                 exitMenu.SetActive(true);

@@ -196,7 +196,7 @@ public class BallShootMain : MonoBehaviour
         {
             if (startMenu.activeSelf)
                 GoHome();
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 // Also freezes physics and Invoke timers; ResumeGame sets the scale back to 1.
                 Time.timeScale = 0;

@@ -58,6 +58,7 @@ public class ChillySkiMain : MonoBehaviour
     public GameObject secondChanceMenu;
     public Image secondChanceFill;
     bool usedSecondChance;
+    Coroutine secondChance;
 
     [Header("GameOver")]
     public GameObject gameOverMenu;
@@ -189,7 +190,7 @@ public class ChillySkiMain : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (mainMenu.activeSelf) GoHome();
-            else if (gameMenu.gameObject.activeSelf)
+            else if (gameMenu.gameObject.activeSelf && !exitMenu.activeSelf)
             {
                 Time.timeScale = 0;
                 gameOn = false;
@@ -240,7 +241,7 @@ public class ChillySkiMain : MonoBehaviour
     public void ResumeGame()
     {
         exitMenu.SetActive(false);
-        gameOn = true;
+        gameOn = !gameOverMenu.activeSelf && !secondChanceMenu.activeSelf;
         Time.timeScale = 1;
     }
 
@@ -264,7 +265,7 @@ public class ChillySkiMain : MonoBehaviour
         AdManager.CheckIfVideoAvailable();
 
         effectsAsrc.PlayOneShot(gameOverSound);
-        if (!usedSecondChance) StartCoroutine(ActivateSecondChance());
+        if (!usedSecondChance) secondChance = StartCoroutine(ActivateSecondChance());
         else
         {
             StartCoroutine(WindDelaySound());
@@ -357,7 +358,7 @@ public class ChillySkiMain : MonoBehaviour
         {
             clickedContinue = true;
             usedSecondChance = true;
-            StopCoroutine(ActivateSecondChance());
+            StopCoroutine(secondChance);
             secondChanceMenu.SetActive(false);
 
             // A continue puts the camera and skier back at the start but keeps score and gems.
@@ -455,6 +456,7 @@ public class ChillySkiMain : MonoBehaviour
 
         playerRB.GetComponent<TrailRenderer>().time = 2.5f;
 
+        numberOfReplays++;
         if(numberOfReplays==3)
         {
             numberOfReplays = 0;

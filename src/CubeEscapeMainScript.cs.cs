@@ -295,7 +295,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 			{
 				GoHome();
 			}
-			else if (gameMenu.activeSelf)
+			else if (gameMenu.activeSelf && !exitMenu.activeSelf)
 			{
 				Time.timeScale = 0;
 				exitMenu.SetActive(true);
@@ -367,7 +367,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 			}
 
 
-			if (Input.GetMouseButtonDown(0))  
+			if (Input.GetMouseButtonDown(0) && !exitMenu.activeSelf)  
 			{
 				effectsAsrc.PlayOneShot(playerTapSound);
 				emitedPaticles = false;

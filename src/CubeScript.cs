@@ -43,13 +43,12 @@ public class CubeScript : MonoBehaviour
         //Move
         if (move)
         {
-            // Switching target within 2 units of either end keeps the block bouncing; the check is
-            // on x and y only, since Vector2 drops z.
-            if (Vector2.Distance(transform.transform.position, firstTarget.position) <= 2)
+            // Switching target within 2 units of either end keeps the block bouncing.
+            if (Vector3.Distance(transform.transform.position, firstTarget.position) <= 2)
             {
                 target = secondTarget;
             }
-            else if (Vector2.Distance(transform.transform.position, secondTarget.position) <= 2)
+            else if (Vector3.Distance(transform.transform.position, secondTarget.position) <= 2)
             {
                 target = firstTarget;
             }

@@ -191,6 +191,7 @@ public class DropTheBallMain : MonoBehaviour
 			balls[ballsIndex].GetComponent<Image>().sprite = gemSprite;
 		}
 
+		numberOfReplays++;
 		if (numberOfReplays == 3)
 		{
 			numberOfReplays = 0;
@@ -215,7 +216,7 @@ public class DropTheBallMain : MonoBehaviour
 			{
 				GoHome();
 			}
-			else if (gameMenu.gameObject.activeSelf) {
+			else if (gameMenu.gameObject.activeSelf && !exitMenu.activeSelf) {
 				Time.timeScale = 0;
 				exitMenu.SetActive(true);
 			}
@@ -230,7 +231,7 @@ public class DropTheBallMain : MonoBehaviour
 			PlayClickSound();
 		}
 
-		if (gameOn)
+		if (gameOn && !exitMenu.activeSelf)
 		{
 			if (!played)
 			{

@@ -76,6 +76,20 @@ public partial class MoreMiniGameTests
         Assert.False(game.ball.activeSelf);
     }
 
+    [Fact]
+    public void BallShootSecondEscapeClosesTheExitMenuAndResumes()
+    {
+        BallShootMain game = BallShoot();
+        game.StartGame();
+        Seconds(0.2f);
+        Escape();
+        Assert.True(game.exitMenu.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Escape();
+        Assert.False(game.exitMenu.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     static BallShootMain BallShoot()
     {
         BallShootMain game = Make<BallShootMain>(active: false);

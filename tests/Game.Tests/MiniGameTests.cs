@@ -665,6 +665,22 @@ public class MiniGameTests : GameTest
     }
 
     [Fact]
+    public void StackBlockSlidingAlongZTurnsBackBeforeTheFarEnd()
+    {
+        StackMain stack = OpenStack();
+        foreach (Transform corner in new[] { stack.leftUp, stack.leftDown, stack.rightUp, stack.rightDown })
+        {
+            corner.localPosition = new Vector3(0f, 0f, corner.localPosition.x);
+            corner.GetChild(1).localPosition = new Vector3(0f, 0f, -2f * corner.localPosition.z);
+        }
+        stack.StartGame();
+        Seconds(0.6f);
+        Transform block = UnityEngine.Object.FindObjectOfType<CubeScript>().transform;
+        Seconds(2.5f);
+        Assert.True(Mathf.Abs(block.position.z) < 4f);
+    }
+
+    [Fact]
     public void StackVideoPaysTheScoreAndGemsASecondTime()
     {
         Wallet(0, 0);

@@ -171,6 +171,29 @@ public partial class MoreMiniGameTests : GameTest
         Assert.Equal(103, PlayerPrefs.GetInt("coins"));
     }
 
+    [Fact]
+    public void DropTheBallShowsAnInterstitialOnTheThirdReplay()
+    {
+        DropTheBallMain game = DropTheBall();
+        game.StartGame();
+        for (int i = 0; i < 2; i++) game.Replay();
+        Assert.DoesNotContain("Eclipse_Reklame", AndroidJavaObject.Calls);
+        game.Replay();
+        Assert.Single(AndroidJavaObject.Calls, "Eclipse_Reklame");
+    }
+
+    [Fact]
+    public void DropTheBallTapOnThePausedScreenLaunchesNothing()
+    {
+        DropTheBallMain game = DropTheBall();
+        game.StartGame();
+        Seconds(1.1f);
+        Escape();
+        Input.mousePosition = new Vector3(700f, 300f);
+        Tap();
+        Assert.Equal(Vector2.zero, game.ball.velocity);
+    }
+
     static void Break(DropTheBallMain game, UpMovingBalls block)
     {
         int lives = int.Parse(block.transform.GetChild(0).GetComponent<Text>().text);
@@ -381,6 +404,28 @@ public partial class MoreMiniGameTests : GameTest
         Assert.False(PlayerPrefs.HasKey("coins"));
     }
 
+    [Fact]
+    public void ChillySkiWatchedContinueStopsTheOffersCountdown()
+    {
+        ChillySkiMain game = ChillySki();
+        AdManager ads = Make<AdManager>();
+        game.StartGame();
+        Frames(1);
+        ads.IzAS_statusRewardVideo();
+        Trigger(game.playerRB, "Death");
+        game.Continue();
+        ads.IzAS_OdgledaoVideo();
+        Seconds(1.1f);
+        // Within the first offer's three seconds the run ends, is replayed and ends again.
+        Trigger(game.playerRB, "Death");
+        game.Replay();
+        ads.IzAS_statusRewardVideo();
+        Trigger(game.playerRB, "Death");
+        Seconds(2.5f);
+        Assert.True(game.secondChanceMenu.activeSelf);
+        Assert.False(game.gameOverMenu.activeSelf);
+    }
+
     static ChillySkiMain ChillySki()
     {
         ChillySkiMain game = Make<ChillySkiMain>(active: false);
@@ -540,6 +585,17 @@ public partial class MoreMiniGameTests : GameTest
         Assert.Equal("0", game.gameOverCoindDispay.text);
     }
 
+    [Fact]
+    public void CubeEscapeTapOnThePausedScreenIsNoMove()
+    {
+        CubeEscapeMainScript game = CubeEscape();
+        game.StartGame();
+        Escape();
+        Tap();
+        Assert.False(game.gameOverMenu.activeSelf);
+        Assert.Empty(game.effectsAsrc.oneShots.FindAll(clip => clip == game.playerTapSound));
+    }
+
     static CubeEscapeMainScript CubeEscape()
     {
         CubeEscapeMainScript game = Make<CubeEscapeMainScript>(active: false);
@@ -547,6 +603,7 @@ public partial class MoreMiniGameTests : GameTest
         game.currentTrack.localScale = new Vector3(0.1f, 1f, 1f);
         game.player.SetParent(game.currentTrack, false);
         game.player.localScale = new Vector3(1f, 0.1f, 1f);
+        game.exitMenu.SetActive(false);
         game.player.gameObject.AddComponent<SpriteRenderer>();
         new GameObject("Particles", typeof(ParticleSystem)).transform.SetParent(game.player);
         new GameObject("ScaleUp").transform.SetParent(game.player);
