@@ -49,9 +49,9 @@ public class SpinWheel : MonoBehaviour {
 		randomTime = Random.Range (2, 4);
 		itemNumber = Random.Range (0, prize.Count);
 		Debug.Log("item number");
-		// Example with randomTime 2, itemNumber 3 and 30 degrees per slot: 1440 + 180 = 1620
+		// Example with randomTime 2, itemNumber 3 and 30 degrees per slot: 1440 + 90 = 1530
 		// degrees.
-		float maxAngle = 360 * 2 * randomTime + (itemNumber * 2 * anglePerItem);
+		float maxAngle = 360 * 2 * randomTime + (itemNumber * anglePerItem);
 		StartCoroutine (SpinTheWheel (5 * randomTime, maxAngle));
 		AdManager.FlurrySingle("SpinButtonClick");
 	}
@@ -83,9 +83,9 @@ public class SpinWheel : MonoBehaviour {
 		transform.eulerAngles = new Vector3 (0.0f, 0.0f, -maxAngle + startAngle);
 		int prizeID = 0;
 		// eulerAngles.z reads back normalized to 0..360, and each 30-degree step maps to one case
-		// below.
+		// below; a reading just under 360 is the full turn, slot 0.
 		float tempFloat = transform.eulerAngles.z / 30;
-		prizeID = Mathf.RoundToInt (tempFloat);
+		prizeID = Mathf.RoundToInt (tempFloat) % 12;
 		// Spinning is shut off before the 1.1 second pause so it cannot restart during the reveal.
 		LevelManagerScript.canSpin = false;
 		LevelManagerScript.Instance.DisableSpin();

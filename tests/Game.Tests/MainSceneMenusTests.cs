@@ -84,23 +84,25 @@ public class MainSceneMenusTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
-    [Fact]
-    public void DailySpinPaysThePotionItLandsOnAndStartsTheTenHourCountdown()
+    [Theory]
+    [InlineData(16, 60f, 2)]
+    [InlineData(0, 270f, 3)]
+    public void DailySpinPaysThePotionItLandsOnAndStartsTheTenHourCountdown(int seed, float angle, int potion)
     {
         StartMainScene();
         Button spinButton = level.activateSpinButton.GetComponent<Button>();
         Assert.True(spinButton.interactable);
 
-        // With this seed the wheel stops on slot 2, the hunger potion.
-        UnityEngine.Random.InitState(0);
+        // With these seeds the wheel stops on slot 2, the hunger potion, or on the odd slot 9, the happiness potion.
+        UnityEngine.Random.InitState(seed);
         level.ShowSpinMenu();
         SpinWheel wheel = level.newSpinMenu.GetComponent<SpinWheel>();
         wheel.StartSpinning();
         Seconds(17);
-        Assert.Equal(60f, wheel.transform.eulerAngles.z, 1);
+        Assert.Equal(angle, wheel.transform.eulerAngles.z, 1);
         Assert.True(wheel.potionWons.gameObject.activeSelf);
-        Assert.Equal(1, PlayerPrefs.GetInt("Potions2"));
-        Assert.Equal(1, kitchen.potions[2].itemsOwned);
+        Assert.Equal(1, PlayerPrefs.GetInt("Potions" + potion));
+        Assert.Equal(1, kitchen.potions[potion].itemsOwned);
 
         wheel.Claim();
         Seconds(1);
