@@ -450,13 +450,13 @@ public class AssetManagerScript : MonoBehaviour {
 
             try
             {
-                // When the parent has no child, GetChild throws and the empty catch leaves
-                // currentModel as it was, so the Destroy further down may target a stale object.
+                // When the parent has no child, the glasses are still in the hand (moved there by
+                // Delay or ChangeGlassesParent), so that model is the one replaced further down.
                 currentModel = tmpModelParent.GetChild(0).gameObject;
             }
             catch
             {
-
+                currentModel = hand.GetChild(0).gameObject;
             }
         }
         else

@@ -130,6 +130,24 @@ public class WardrobeTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    [Fact]
+    public void GlassesStillInTheHandAreReplacedAndTheHatStays()
+    {
+        MainScene();
+        Open("hat");
+        Open("glasses");
+        wardrobe.NextAsset();
+        Frames(1);
+        Assert.Equal(1, wardrobe.hand.childCount);
+        Open("hat");
+        Open("glasses");
+        Frames(1);
+
+        Assert.Equal(1, wardrobe.hatModelParent.childCount);
+        Assert.Equal(1, wardrobe.hand.childCount + wardrobe.glassesModelParent.childCount);
+        Assert.Empty(Host.Errors);
+    }
+
     [Theory]
     [InlineData(1, 400, 20, null)]
     [InlineData(2, 500, 15, null)]
