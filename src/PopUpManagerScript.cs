@@ -127,9 +127,8 @@ public class PopUpManagerScript : MonoBehaviour {
 
     void CloseNotificationPoup() {
         LevelManagerScript.Instance.PlayClickSound();
-        // itemPrice persists from the last purchase pop-up, so closing any notice opens the gem
-        // store whenever gems fall below that earlier price.
-        if(CoinAndLevelManager.totalGems < itemPrice || openIAP) {
+        // Only a notice shown with openIAP, such as a gem shortage, opens the gem store.
+        if(openIAP) {
             LevelManagerScript.Instance.IAPDiamonds.SetActive(true);
             LevelManagerScript.Instance.character.SetActive(false);
         }
@@ -174,6 +173,7 @@ public class PopUpManagerScript : MonoBehaviour {
                 }
             }else {
                 StartCoroutine(DelayPopUp());
+                return;
             }
         }else {
             if (CoinAndLevelManager.totalGems >= itemPrice) {
@@ -186,6 +186,7 @@ public class PopUpManagerScript : MonoBehaviour {
                 }
             } else {
                 StartCoroutine(DelayPopUp());
+                return;
             }
         }
         CloseLevelNotHighEnoughPopup();
@@ -195,7 +196,7 @@ public class PopUpManagerScript : MonoBehaviour {
     /// </summary>
     IEnumerator DelayPopUp() {
         if (useGems) {
-            ShowNotificationPopup("Sorry, you dont have enought gems to buy this item!");
+            ShowNotificationPopup("Sorry, you dont have enought gems to buy this item!", true);
         }else {
             ShowNotificationPopup("Sorry, you dont have enought coins to buy this item!");
         }

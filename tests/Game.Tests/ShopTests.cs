@@ -307,6 +307,9 @@ public class ShopTests : GameTest
         Assert.Equal(unlocked, inventory.clickToUse.activeSelf);
         Assert.Equal(!unlocked, inventory.locks[1].activeSelf);
         Assert.Equal(!unlocked, popups.newNotificationPopup != null);
+        if (unlocked) return;
+        Click(popups.newNotificationPopup.GetComponent<PopupReferences>().okButton);
+        Assert.True(level.IAPDiamonds.activeSelf);
     }
 
     [Theory]
@@ -327,6 +330,24 @@ public class ShopTests : GameTest
         Assert.Equal((coinsLeft, gemsLeft), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("gems")));
         Assert.Equal(notice == null, inventory.clickToUse.activeSelf);
         Assert.Equal(notice, popups.newNotificationPopup?.GetComponent<PopupReferences>().firstText.text);
+    }
+
+    [Fact]
+    public void ClosingACoinNoticeAfterACoinPurchaseLeavesTheGemStoreShut()
+    {
+        SavedGame(26, coins: 500, gems: 20);
+        StartGame();
+        inventory.ShowAdaptLookMenu();
+        inventory.ManageBedroom_WallAsset();
+        inventory.NextItem();
+        inventory.ShowBuyDialog();
+        Click(popups.newAdaptLookShopPopup.GetComponent<PopupReferences>().yesButton);
+        inventory.NextItem();
+        inventory.ShowBuyDialog();
+        Click(popups.newNotificationPopup.GetComponent<PopupReferences>().okButton);
+
+        Assert.Equal(200, PlayerPrefs.GetInt("coins"));
+        Assert.False(level.IAPDiamonds.activeSelf);
     }
 
     /// <summary>A game saved at an earlier start, with its level, coins and gems.</summary>
