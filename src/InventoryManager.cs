@@ -2291,19 +2291,19 @@ public class InventoryManager : MonoBehaviour {
 		priceDisplayHolder.SetActive (false);
 		AudioManager.Instance.PlayAssetEquipedSound ();
 		PlayerPrefs.SetInt (changesDisplayRenderer.name, currentItem);
+		adaptDrapes = false;
 	}
 
 	/// <summary>
-	/// Room totals are plain sums of the static counters. The bedroom total adds only lamps, beds
-	/// and sheets. Its wall-asset counter and the shared living-room wall and floor counters are
-	/// not part of it.
+	/// Room totals are plain sums of the static counters. The bedroom total adds lamps, wall assets,
+	/// beds and sheets. The shared living-room wall and floor counters are not part of it.
 	/// </summary>
 	public static void CalculateTotalNewItems()
 	{
 		livingroomTotalNewITEMS = newLivingRoomWallsNo + newLivingroomChairsNo + newLivingroomWindowsNo + newLivingroomFloorsNo + newLivingroomCarpetsNo + newLivingroomTvsNo + newLivingroomWallAssetsNo;
 		kitchenTotalNewITEMS = newKitchenWallsNo + newKitchenFloorsNo + newKicthenFridgesNo + newKitchenWallAssetNo + newKitchenTableNo;
 		toaletTotalNewITEMS = newToaletWallsNo + newToaletCarpetsNo +   newToaletDoorNo + newToaletWindowNo + newToaletBathNo + newToaletTilesNo;
-		bedroomTotalNewITEMS = newBedroomLampsNo + newBedroomBedsNo + newBedroomSheetsNo;
+		bedroomTotalNewITEMS = newBedroomLampsNo + newBedroomWallAssetsNo + newBedroomBedsNo + newBedroomSheetsNo;
 
 	}
 

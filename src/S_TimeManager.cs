@@ -98,6 +98,9 @@ public static class S_TimeManager{
 		}
 		timeDiferenceSinceLastSpin = timeDiferenceSinceLastSpin.Add(oneSecond);
 		tmpSpan = tenHours.Subtract(timeDiferenceSinceLastSpin);
+		if(tmpSpan < System.TimeSpan.Zero){
+			tmpSpan = System.TimeSpan.Zero;
+		}
 		// Hours of the remaining span stay below 10 here, so the hour part is always padded to two
 		// digits.
 		if(tmpSpan.Hours < 10){
