@@ -149,7 +149,7 @@ public class GeometryDashMain : MonoBehaviour
 			{
 				GoHome();
 			}
-			else if (gameMenu.activeSelf)
+			else if (gameMenu.activeSelf && !exitMenu.activeSelf)
 			{
 				Time.timeScale = 0f;
 				exitMenu.SetActive(true);
@@ -223,8 +223,6 @@ public class GeometryDashMain : MonoBehaviour
 		// one second later.
 		if(checkForColision)
 		{
-			checkForColision = false;
-
 			if(coll.transform.parent != null)
 			{
 
@@ -233,6 +231,7 @@ public class GeometryDashMain : MonoBehaviour
 				score++;
 				if(coll.transform.parent.name.StartsWith("Obstacle") || coll.transform.parent.name == "Pilar")
 				{
+					checkForColision = false;
 					obsToDeactivate = coll.transform.root.gameObject;
 					StartCoroutine(DeactivateCurrentObstacle(obsToDeactivate));
 					score++;

@@ -62,7 +62,11 @@ public class MeteorScript : MonoBehaviour
 
             // Meteors past this local height are returned to the pool.
             if (transform.localPosition.y < -27)
+            {
+                if (thisRend.sprite == SpaceShooterScript.Instance.diamondSprite)
+                    hasDiamondActive = false;
                 gameObject.SetActive(false);
+            }
         }
     }
 
@@ -125,6 +129,8 @@ public class MeteorScript : MonoBehaviour
             CancelInvoke("SetPlayerColorBackToNormal");
             Invoke("SetPlayerColorBackToNormal", 0.2f);
 
+            if (thisRend.sprite == SpaceShooterScript.Instance.diamondSprite)
+                hasDiamondActive = false;
             gameObject.SetActive(false);
         }
     }

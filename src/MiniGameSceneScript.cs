@@ -12,7 +12,7 @@ public class MiniGameSceneScript : MonoBehaviour {
 
     public Animator[] ropeAnimators;
     public static int miniGamesLoads;
-    bool appAlreadyStarted;
+    static bool appAlreadyStarted;
     public Animator[] buttons;
 
     int _sceneId;
@@ -33,8 +33,8 @@ public class MiniGameSceneScript : MonoBehaviour {
             ropeAnimators[i].enabled = false;
         }
 
-        // appAlreadyStarted is an instance field, so it is always false in Awake; miniGamesLoads
-        // is therefore reset to -1 every time this scene loads.
+        // appAlreadyStarted is static, so miniGamesLoads is set to -1 only on the first load of
+        // this scene and keeps counting picks across later visits.
         if (!appAlreadyStarted)
         {
             miniGamesLoads = -1;
@@ -145,8 +145,7 @@ public class MiniGameSceneScript : MonoBehaviour {
         AudioManager.Instance.PlayClickSound();
 
         miniGamesLoads++;
-        // With the counter reset to -1 on load, the interstitial shows on the 4th pick in a row,
-        // which in practice is rarely reached because each pick leaves this scene.
+        // Starting from -1, the interstitial shows on the 4th pick, then on every 3rd after it.
         if (miniGamesLoads == 3)
         {
             miniGamesLoads = 0;

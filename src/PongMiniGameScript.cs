@@ -98,8 +98,8 @@ public class PongMiniGameScript : MonoBehaviour
         else
             effectsAsrc.mute = true;
 
-        // Starting at -1 delays the first interstitial, but StartGame only resets this counter and
-        // never increments it.
+        // Starts at -1 so the first StartGame makes it 0; an interstitial then shows on every third
+        // later start.
         numberOfReplays = -1;
 
     }
@@ -134,7 +134,7 @@ public class PongMiniGameScript : MonoBehaviour
         {
             if (startMenu.activeSelf)
                 GoHome();
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf && !gameOverMenu.activeSelf)
             {
                 Time.timeScale = 0f;
                 exitMenu.SetActive(true);
@@ -274,6 +274,7 @@ public class PongMiniGameScript : MonoBehaviour
         secondChanceMenu.SetActive(false);
         lifes.text = "3";
         score.text = "0";
+        numberOfReplays++;
         if (numberOfReplays == 3)
         {
             numberOfReplays = 0;

@@ -272,7 +272,7 @@ public class SnakeCamControl : MonoBehaviour
             secondChanceFill.fillAmount = 1f;
             // Stops play while the offer is shown.
             gameOn = false;
-            while (timer > 0f)
+            while (timer > 0f && !clickedContinue)
             {
                 timer -= Time.deltaTime;
                 secondChanceFill.fillAmount = timer * 1 / 3f;
@@ -356,7 +356,7 @@ public class SnakeCamControl : MonoBehaviour
         {
             if (mainMenu.activeSelf)
                 LoadScene(2);
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 Time.timeScale = 0f;
                 exitMenu.SetActive(true);

@@ -217,7 +217,7 @@ public class SpaceShooterScript : MonoBehaviour
             {
                 GoHome();
             }
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 Time.timeScale = 0;
                 gameOn = false;
@@ -310,6 +310,7 @@ public class SpaceShooterScript : MonoBehaviour
 
         for (int i = 0; i < meteors.Length; i++)
             meteors[i].SetActive(false);
+        MeteorScript.hasDiamondActive = false;
 
         for (int i = 0; i < bullets.Length; i++)
             bullets[i].gameObject.SetActive(false);
@@ -362,7 +363,7 @@ public class SpaceShooterScript : MonoBehaviour
             float timer = 3f;
             secondChanceFill.fillAmount = 1f;
 
-            while (timer > 0)
+            while (timer > 0 && !clickedContinue)
             {
                 timer -= Time.deltaTime;
                 secondChanceFill.fillAmount = timer * (1f / 3f);

@@ -206,7 +206,7 @@ public class StackMain : MonoBehaviour
             {
                 GoHome();
             }
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 // Pausing time also stops the block, because its movement uses deltaTime.
                 Time.timeScale = 0;

@@ -250,7 +250,7 @@ public class StickHeroScript : MonoBehaviour
             {
                 GoHome();
             }
-            else if (gameMenu.activeSelf)
+            else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 // Pausing uses timeScale 0, so ResumeGame must restore 1; MiniGameSceneScript also
                 // resets it on load in case a scene is left while paused.

@@ -116,6 +116,20 @@ public class MenuAndTutorialTests : GameTest
         Assert.Single(AndroidJavaObject.Calls, "Eclipse_Reklame");
     }
 
+    [Fact]
+    public void EveryFourthPickShowsAnInterstitialThoughEachPickLeavesTheMenu()
+    {
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.DoesNotContain("Eclipse_Reklame", AndroidJavaObject.Calls);
+            OpenMenu().LoadScene(4);
+            Seconds(1.1f);
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        Assert.Single(AndroidJavaObject.Calls, "Eclipse_Reklame");
+    }
+
     TutorialScript OpenTutorial()
     {
         SceneManager.LoadScene(14);

@@ -75,6 +75,18 @@ public class MiniGameTests : GameTest
         return popups;
     }
 
+    /// <summary>With a video ready the player dies, taps Continue at once, the video fails and the player replays.</summary>
+    static void ContinueFailsThenReplay(AdManager ads, GameObject offer, Action die, Action tapContinue, Action replay)
+    {
+        ads.IzAS_statusRewardVideo();
+        die();
+        for (int i = 0; i < 300 && !offer.activeSelf; i++) Frames(1);
+        tapContinue();
+        Seconds(1.1f);
+        replay();
+        Seconds(2.5f);
+    }
+
     // Eating
 
     EatingMiniGameScript OpenEating()
@@ -371,6 +383,54 @@ public class MiniGameTests : GameTest
         Assert.Equal((0, 0), (CoinAndLevelManager.totalCoins, CoinAndLevelManager.totalGems));
     }
 
+    [Fact]
+    public void SpaceShooterContinueWhoseVideoFailsPaysOnceAndAReplayPlaysOn()
+    {
+        Wallet(0, 0);
+        AdManager ads = Make<AdManager>();
+        MakePopupsInTheMainScene();
+        SpaceShooterScript ship = OpenSpaceShooter();
+        ship.StartGame();
+        Seconds(1.1f);
+        ShootDown(FirstMeteor(ship), ship);
+        ContinueFailsThenReplay(ads, ship.secondChanceMenu, () => CrashIntoShip(ship), ship.Continue, ship.Replay);
+
+        Assert.False(ship.gameOverMenu.activeSelf);
+        AssertSaved(1, 0);
+    }
+
+    [Theory]
+    [InlineData("falls past the bottom")]
+    [InlineData("hits the ship")]
+    [InlineData("is on screen at game over")]
+    public void ADiamondMeteorGoneUnshotLetsAnotherDiamondCome(string way)
+    {
+        SpaceShooterScript ship = OpenSpaceShooter();
+        for (int i = 0; i < 9; i++) Add(ref ship.meteors, Inactive("Meteor", typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(MeteorScript)));
+        ship.StartGame();
+        GameObject diamond = NextDiamond(ship);
+        if (way == "hits the ship") Trigger(diamond.transform, ship);
+        if (way == "is on screen at game over")
+        {
+            for (int i = 0; i < 3; i++) Trigger(ship.meteors.First(meteor => meteor.activeSelf && meteor != diamond).transform, ship);
+            ship.Replay();
+        }
+        for (int i = 0; i < 300 && diamond.activeSelf; i++) Frames(1);
+
+        Assert.NotNull(NextDiamond(ship));
+    }
+
+    static GameObject NextDiamond(SpaceShooterScript ship)
+    {
+        for (int i = 0; i < 300; i++)
+        {
+            Seconds(1f);
+            GameObject diamond = ship.meteors.FirstOrDefault(meteor => meteor.activeSelf && meteor.GetComponent<SpriteRenderer>().sprite == ship.diamondSprite);
+            if (diamond != null) return diamond;
+        }
+        return null;
+    }
+
     // Snake-vs-Block
 
     SnakeControl head;
@@ -497,6 +557,20 @@ public class MiniGameTests : GameTest
         Assert.False(game.gameOverMenu.activeSelf);
         Assert.False(game.secondChanceMenu.activeSelf);
         Assert.False(PlayerPrefs.HasKey("coins"));
+    }
+
+    [Fact]
+    public void SnakeContinueWhoseVideoFailsEndsTheGameOnceAndAReplayPlaysOn()
+    {
+        AdManager ads = Make<AdManager>();
+        MakePopupsInTheMainScene();
+        SnakeCamControl game = OpenSnake();
+        game.StartGame();
+        Frames(1);
+        ContinueFailsThenReplay(ads, game.secondChanceMenu, () => Trigger(head, Cheapest(game.blocksGroups[0], false)), game.Continue, game.Replay);
+
+        Assert.False(game.gameOverMenu.activeSelf);
+        Assert.True(SnakeCamControl.gameOn);
     }
 
     // Football

@@ -606,6 +606,18 @@ public partial class MoreMiniGameTests : GameTest
     }
 
     [Fact]
+    public void GeometryDashScoresObstaclesAfterTheCameraTouchesAnUnparentedTrigger()
+    {
+        GeometryDashMain game = GeometryDash();
+        game.StartGame();
+        Trigger(game, "Ground0");
+        GameObject obstacle = game.obstacles[0].activeSelf ? game.obstacles[0] : game.obstacles[1];
+        game.SendMessage("OnTriggerEnter2D", obstacle.transform.Find("Pass").GetComponent<BoxCollider2D>());
+
+        Assert.Equal("2", game.scoreDisplay.text);
+    }
+
+    [Fact]
     public void GeometryDashJumpsAgainOnlyAfterLandingAndMovesTheGroundAhead()
     {
         GeometryDashMain game = GeometryDash();
