@@ -381,6 +381,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracStomak_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		// Random.Range with int bounds excludes the upper bound, so this returns 0 or 1 with even
 		// odds.
 		if (Random.Range(0, 2) == 0)
@@ -400,6 +401,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracGlava_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		if (Random.Range(0, 2) == 0)
 		{
 			effectsAsrc.clip = this._udaracGlava_Sound0;
@@ -415,6 +417,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracGlava2_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		if (Random.Range(0, 2) == 0)
 		{
 			effectsAsrc.clip = this._udaracGlava2_Sound0;
@@ -429,6 +432,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracNogaD_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		effectsAsrc.clip = this._udaracNogaD_Sound0;
 		effectsAsrc.Play();
 	}
@@ -436,6 +440,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracNogaD2_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		effectsAsrc.clip = this._udaracNogaD2_Sound0;
 		effectsAsrc.Play();
 	}
@@ -443,6 +448,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracNogaL_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		effectsAsrc.clip = this._udaracNogaL_Sound0;
 		effectsAsrc.Play();
 	}
@@ -450,6 +456,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_udaracNogaL2_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		effectsAsrc.clip = this._udaracNogaL2_Sound0;
 		effectsAsrc.Play();
 	}
@@ -463,6 +470,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_jedePocetna_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		effectsAsrc.clip = this._jedePocetna_Sound0;
 		effectsAsrc.Play();
 	}
@@ -500,6 +508,7 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_assetsPresvlacenje_Sound0() 
 	{
+		effectsAsrc.loop = false;
 		if (Random.Range(0, 2) == 0)
 		{
 			effectsAsrc.clip = this._assetsPresvlacenje_Sound0;
@@ -533,8 +542,8 @@ public class AudioManager : MonoBehaviour
 
 	public void Play_kupanjeIddle_Sound0()
 	{
-		// This leaves effectsAsrc looping. Any clip later started with clip and Play on this
-		// source also loops until Stop_kupanjeIddle_Sound0 clears the flag.
+		// This leaves effectsAsrc looping until Stop_kupanjeIddle_Sound0, or until another clip is
+		// started with clip and Play, which clears the flag first.
 		effectsAsrc.loop = true;
 		effectsAsrc.clip = this._kupanjeIddle_Sound0;
 		effectsAsrc.Play();

@@ -101,9 +101,12 @@ public class EatableFoodScript : MonoBehaviour, IBeginDragHandler, IDragHandler,
 
 			// The current eye and neck rotations are captured before the look target moves onto
 			// this icon, so OnEndDrag can restore them.
-			LevelManagerScript.Instance.leftEye.GetStartRot();
-			LevelManagerScript.Instance.rightEye.GetStartRot();
-			LevelManagerScript.Instance.neck.GetStartRot();
+			if (EyeRotScript.target == null)
+			{
+				LevelManagerScript.Instance.leftEye.GetStartRot();
+				LevelManagerScript.Instance.rightEye.GetStartRot();
+				LevelManagerScript.Instance.neck.GetStartRot();
+			}
 
 			KitchenShopScript.Instance.eyeLookTarget.SetParent(this.transform);
 			KitchenShopScript.Instance.eyeLookTarget.localPosition = new Vector3(0, 0, KitchenShopScript.Instance.eyeLookTarget.localPosition.z);

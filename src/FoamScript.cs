@@ -7,7 +7,7 @@ public class FoamScript : MonoBehaviour
     bool scaleUp;
     bool gotToFirstScale;
     static Vector3 largerScale;
-    static Vector3 normalScale;
+    Vector3 normalScale;
     float decaySpeed;
     int ctrl =0;
     void OnEnable()
@@ -15,9 +15,9 @@ public class FoamScript : MonoBehaviour
         GetComponent<MeshRenderer>().enabled = false;
         GetComponent<BoxCollider>().isTrigger = true;
         startPos = transform.localPosition ;
-        // normalScale is static, so every enabled foam overwrites it and all instances settle to
-        // the scale of whichever foam enabled last.
-        normalScale = transform.localScale; 
+        // normalScale is taken at the first enable only: later enables find the scale already set
+        // to zero below.
+        if (normalScale == Vector3.zero) normalScale = transform.localScale; 
         largerScale = new Vector3(22, 22, 22);
         gotToFirstScale = false;
         scaleUp = false;

@@ -286,14 +286,14 @@ public class KitchenShopScript : MonoBehaviour
             AdManager.ShowBanner();
         }
 
-        // Each basket slot may hold one bought-item icon as its first child. The try/catch skips
-        // empty slots, where GetChild throws.
+        // Each basket slot may hold bought-item icons as its children; a wrapped basket puts
+        // several in one slot.
         for (int i = 0; i < basketItemDisplays.Length; i++)
         {
             try
             {
                 basketItemDisplays[i].color = Color.clear;
-                Destroy(basketItemDisplays[i].transform.GetChild(0).gameObject);
+                foreach (Transform icon in basketItemDisplays[i].transform) Destroy(icon.gameObject);
             }
             catch
             {

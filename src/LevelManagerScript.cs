@@ -619,6 +619,7 @@ public class LevelManagerScript : MonoBehaviour
 				}
 			} else if (rateMenu.activeSelf) {
 				rateMenu.SetActive (false);
+				DontRate ();
 			} else if (showerRoomHolder.activeSelf) {
 				// Leaving the shower returns straight to the toilet, skipping the shared click
 				// sound below.
@@ -1323,14 +1324,17 @@ public class LevelManagerScript : MonoBehaviour
 		toaletHolder.SetActive (false);
 		bedroomHolder.SetActive (true);
 		// "sleepingNow" is 1 only between going to sleep and waking, so entering the room restores
-		// sleep with the light off and restarts the sleep coroutine.
+		// sleep with the light off and restarts the sleep coroutine unless it is still running.
 		if (PlayerPrefs.GetInt ("sleepingNow") == 1) {
+			bool wasSleeping = S_SleepManager.isSleeping;
 			characterAnimator.SetBool ("isSleeping", true);
 			TurnLightOff ();
 			S_SleepManager.isSleeping = true;
 			characterAnimator.Play ("spglavno", 0, 0);
 			AudioManager.Instance.Play_spGlavno_Sound0 ();
-			StartSleeping ();
+			if (!wasSleeping) {
+				StartSleeping ();
+			}
 			NativeADControl.HideNativeAd ();
 			NativeADControl.ShowBedroomNativeAD ();
 		} else {
@@ -1478,7 +1482,7 @@ public class LevelManagerScript : MonoBehaviour
 			time += Time.deltaTime;
 
 			if (sleepInc >= 1f) {
-				sleepInc = -1f;
+				sleepInc = 0f;
 				sleepPercent.text = Mathf.CeilToInt (S_SleepManager.currentSleepLevel * 100).ToString () + "%";
 			}
 			yield return new WaitForSeconds (timeInerval);

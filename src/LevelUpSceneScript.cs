@@ -118,7 +118,7 @@ public class LevelUpSceneScript : MonoBehaviour {
     {
         character.SetParent(levelUpPositions[index + 1]);
         currentPos = character.anchoredPosition;
-        targetPos = levelUpPositions[index + 1].position;
+        targetPos = Vector3.zero;
 
         // The control point sits 100 units above the target so the character arcs over on its way.
         betweenPos = new Vector3(0, targetPos.y + 100, targetPos.z);

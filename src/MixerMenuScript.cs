@@ -128,8 +128,8 @@ public class MixerMenuScript : MonoBehaviour {
 
     /// <summary>
     /// Called with an ingredient's name. Meals lacking it are hidden; meals having it get its tick
-    /// shown. Tapping an ingredient already ticked returns early, after the tap was already counted
-    /// in activeIngredients.
+    /// shown. Tapping an ingredient already ticked returns early and takes back the count of that
+    /// tap from activeIngredients.
     /// </summary>
     public void CheckIfHasIngredient(string ingredient) {
         // Taps during a flight are refused so price and madeItem cannot change before the landing
@@ -150,6 +150,7 @@ public class MixerMenuScript : MonoBehaviour {
                 var findIngredient = meals[j].transform.Find(ingredient);
                 if (findIngredient) {
                     if (findIngredient.GetChild(0).gameObject.activeSelf) {
+                        activeIngredients--;
                         return;
                     }
                     hasIngredient = true;
@@ -218,7 +219,6 @@ public class MixerMenuScript : MonoBehaviour {
         for (int i = 0; i < mealHolder.childCount; i++) {
             if (mealHolder.GetChild(i).gameObject.activeSelf) {
                 mealHolder.GetChild(i).transform.SetAsLastSibling();
-                mealHolder.GetChild(i).transform.SetAsLastSibling();
                 break;
             }
         }
@@ -228,7 +228,6 @@ public class MixerMenuScript : MonoBehaviour {
         // Stops at index 1, so child 0 is never moved to the front by this loop.
         for (int i = mealHolder.childCount-1; i > 0; i--) {
             if (mealHolder.GetChild(i).gameObject.activeSelf) {
-                mealHolder.GetChild(i).transform.SetAsFirstSibling();
                 mealHolder.GetChild(i).transform.SetAsFirstSibling();
                 break;
             }

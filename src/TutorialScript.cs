@@ -227,8 +227,8 @@ public class TutorialScript : MonoBehaviour {
             }
 
             // While eatFood stays true, feeding adds 0.025 per frame, so 100% is reached in about
-            // 40 frames from empty. A failed drop sends the apple back to its start position
-            // instead.
+            // 40 frames from empty. A failed drop or a tap while eating sends the apple back to its
+            // start position and full size instead.
             if (!draggingFood) {
                 if (eatFood) {
                     apple.anchoredPosition = Vector2.MoveTowards(apple.anchoredPosition, mouth.anchoredPosition, 1000f * Time.deltaTime);
@@ -246,6 +246,7 @@ public class TutorialScript : MonoBehaviour {
                     }
                 } else {
                     apple.anchoredPosition = Vector2.MoveTowards(apple.anchoredPosition, appleStartPos, 1000f * Time.deltaTime);
+                    apple.localScale = Vector3.MoveTowards(apple.localScale, Vector3.one, 5f * Time.deltaTime);
 
                     // The hint is shown only once the apple has come back vertically to its start
                     // position.

@@ -88,7 +88,7 @@ public class UsePotionScript : MonoBehaviour {
             buyWithGems.transform.GetChild(0).GetComponent<Text>().text = happinesPotionPrice.ToString();
         }
 
-        // Added last so the close animation and the 0.5 s destroy run after the purchase
+        // Added last so the close animation and the 1 s destroy run after the purchase
         // listeners.
         buyWithAd.onClick.AddListener(() => PlayAnimReverse());
         buyWithGems.onClick.AddListener(() => PlayAnimReverse());
@@ -132,9 +132,9 @@ public class UsePotionScript : MonoBehaviour {
 
     void PlayAnimReverse() {
         GetComponent<Animator>().Play("potionPanelAnimReverse" ,0, 0);
-        // Destroys the panel after 0.5 s. Delayed Invoke calls still pending on this object need
-        // to fire before then, or they are lost with it.
-        Destroy(gameObject, 0.5f);
+        // Destroys the panel after 1 s, once the 0.5 s delayed reward checks pending on this
+        // object have fired; they would be lost with it.
+        Destroy(gameObject, 1f);
 
     }
 

@@ -43,7 +43,12 @@ public class MainSceneTests : GameTest
         Assert.Equal("2", level.levelDisplay.text);
         Assert.Equal("600", level.coinDisplay.text);
         Assert.Equal(new[] { 2, 600, 21 }, new[] { PlayerPrefs.GetInt("level"), PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("gems") });
-        Seconds(3); // the map scrolls down to the pet, which walks to the next step
+        // The map scrolls down to the pet, which walks to the next step, arcing less than 100 above it.
+        for (int i = 0; i < 90; i++)
+        {
+            Frames(1);
+            if (map != null && map.character.parent == map.levelUpPositions[2]) Assert.InRange(map.character.anchoredPosition.y, -301f, 100f);
+        }
         Assert.Same(map.levelUpPositions[2], map.character.parent);
         Assert.Equal(Vector2.zero, map.character.anchoredPosition);
         Seconds(1.5f);
@@ -105,6 +110,20 @@ public class MainSceneTests : GameTest
     }
 
     [Fact]
+    public void AKickAfterTheBathSoundPlaysItsClipOnce()
+    {
+        LevelManagerScript level = StartScene();
+        level.GoToShowerRoom();
+        level.character.SendMessage("Play_kupanjeIddle_Sound0"); // the bath clip's sound event
+        level.GoToLivingRoom();
+        level.character.SendMessage("Play_udaracNogaD_Sound0"); // a kick's sound event
+        Seconds(1);
+
+        Assert.Same(AudioManager.Instance._udaracNogaD_Sound0, AudioManager.Instance.effectsAsrc.clip);
+        Assert.False(AudioManager.Instance.effectsAsrc.isPlaying);
+    }
+
+    [Fact]
     public void PettingInTheLivingRoomRaisesHappinessAndGivesXpWhenItEnds()
     {
         PlayerPrefs.SetFloat("lastHappinesLevel", 0.5f);
@@ -160,6 +179,7 @@ public class MainSceneTests : GameTest
         Assert.True(level.darknessObj.activeSelf);
         Assert.Same(level.ligthOff, level.sleepButton.GetComponent<Image>().sprite);
         level.character.SendMessage("SetSleepStateTrue"); // the GoToSleep clip's event
+        level.GoToBedroom(); // its room button again, while asleep
         Seconds(2.5f);
         Assert.Equal("64%", level.sleepPercent.text);
 

@@ -242,6 +242,27 @@ public class MenuAndTutorialTests : GameTest
     }
 
     [Fact]
+    public void ATapWhileThePetEatsSendsTheAppleBackWholeToBeFedAgain()
+    {
+        TutorialScript tutorial = OpenTutorial();
+        RubStomach(110);
+        tutorial.GoToKitchen();
+        MovePointer(0f, -3f);
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        MovePointer(0f, 2f);
+        Frames(2);
+        Input.SetMouseButton(0, false);
+        Frames(10);
+        Tap(3f, 1f);
+        Seconds(1f);
+
+        Assert.Equal(Vector3.one, tutorial.apple.localScale);
+        DragAppleToMouth();
+        Assert.Equal("100%", tutorial.kitchenPercentDisplay.text);
+    }
+
+    [Fact]
     public void PettingCountsOnlyWhileRubbingTheStomachAndEndsOnRelease()
     {
         TutorialScript tutorial = OpenTutorial();

@@ -70,6 +70,27 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void ThePetsEyesFollowADraggedFoodAndLookBackWhereTheyWere()
+    {
+        PlayerPrefs.SetInt("Fruits0", 2);
+        StartGame();
+        level.GoToKitchen();
+        level.leftEye.RotationSpeed = 10f;
+        Frames(1);
+
+        EatableFoodScript food = kitchen.plates[0].GetChild(0).GetComponent<EatableFoodScript>();
+        var pointer = new PointerEventData { position = Camera.main.WorldToScreenPoint(new Vector3(2f, -2f, 0f)) };
+        Input.mousePosition = pointer.position;
+        food.OnBeginDrag(pointer);
+        for (int i = 0; i < 10; i++) { food.OnDrag(pointer); Frames(1); }
+        Assert.True(level.leftEye.transform.rotation != Quaternion.identity);
+        food.OnEndDrag(pointer);
+        Seconds(1);
+
+        Assert.True(level.leftEye.transform.rotation == Quaternion.identity);
+    }
+
+    [Fact]
     public void APotionFromTheKitchenLevelsUpOnceAndCarriesTheRest()
     {
         SavedGame(2, 500, 20);
@@ -114,6 +135,37 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "Salad" }, PlateIcons(1));
         Assert.Equal("1", PlateCount(0));
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void AnIngredientTappedTwiceCountsOnceTowardsTheMeal()
+    {
+        StartGame();
+        level.GoToKitchen();
+        kitchen.mixerMenu.SetActive(true);
+
+        foreach (string ingredient in new[] { "Tomato", "Tomato", "Lettuce" })
+        {
+            mixer.CheckIfHasIngredient(ingredient);
+            Seconds(1.2f);
+        }
+        Assert.Equal((500, 0), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("MixerFood0")));
+        mixer.CheckIfHasIngredient("Cucumber");
+        Seconds(1.2f);
+        Assert.Equal((450, 1), (PlayerPrefs.GetInt("coins"), PlayerPrefs.GetInt("MixerFood0")));
+    }
+
+    [Fact]
+    public void MealArrowsTurnOneMealAtATime()
+    {
+        StartGame();
+        level.GoToKitchen();
+        kitchen.mixerMenu.SetActive(true);
+
+        mixer.PreviousMeal();
+        Assert.Equal("Soup", mixer.mealHolder.GetChild(0).name);
+        mixer.NextMeal();
+        Assert.Equal("Salad", mixer.mealHolder.GetChild(0).name);
     }
 
     [Fact]
