@@ -35,7 +35,7 @@ public class BallJumpPlayer : MonoBehaviour {
 
         if (BallJumpMain.gameOn)
         {
-            if (Input.GetMouseButtonDown(0))
+            if (Input.GetMouseButtonDown(0) && !BallJumpMain.Instance.exitMenu.activeSelf)
             {
                 if (goRight)
                 {

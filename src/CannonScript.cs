@@ -40,8 +40,9 @@ public class CannonScript : MonoBehaviour
 
     void Update()
     {
-        // Only the enabled cannon runs Update, so only the active cannon aims and fires.
-        if (BallShootMain.gameOn && !isBallThrown)
+        // Only the enabled cannon runs Update, so only the active cannon aims and fires; a tap on
+        // the open exit menu fires nothing.
+        if (BallShootMain.gameOn && !isBallThrown && !BallShootMain.Instance.exitMenu.activeSelf)
         {
             dots.SetActive(true);
 

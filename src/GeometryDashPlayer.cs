@@ -30,8 +30,9 @@ public class GeometryDashPlayer : MonoBehaviour
 	
 	void Update () 
 	{
-		// A jump needs a landing first; canJump is restored only by touching ground or a pillar.
-		if(GeometryDashMain.gameOn && Input.GetMouseButtonDown(0) && canJump)
+		// A jump needs a landing first; canJump is restored only by touching ground or a pillar. A tap
+		// on the open exit menu is no jump.
+		if(GeometryDashMain.gameOn && Input.GetMouseButtonDown(0) && canJump && !GeometryDashMain.Instance.exitMenu.activeSelf)
 		{
 			GeometryDashMain.Instance.PlayJumpSound();
 			canJump = false;

@@ -271,8 +271,9 @@ public class StickHeroScript : MonoBehaviour
         if (gameOn && movePlayer && !isDead)
         {
             // A tap while walking flips the player upside down (180° about X) and back again;
-            // LateUpdate forces it upright whenever it overlaps a platform.
-            if (Input.GetMouseButtonDown(0))
+            // LateUpdate forces it upright whenever it overlaps a platform. A tap on the open exit
+            // menu flips nothing.
+            if (Input.GetMouseButtonDown(0) && !exitMenu.activeSelf)
             {
                 if (!playerRotated)
                 {

@@ -85,6 +85,8 @@ public partial class MoreMiniGameTests
         Escape();
         Assert.True(game.exitMenu.activeSelf);
         Assert.Equal(0f, Time.timeScale);
+        Tap();
+        Assert.False(game.ball.activeSelf);
         Escape();
         Assert.False(game.exitMenu.activeSelf);
         Assert.Equal(1f, Time.timeScale);

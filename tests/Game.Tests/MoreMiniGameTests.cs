@@ -324,6 +324,10 @@ public partial class MoreMiniGameTests : GameTest
         DropStick(game);
         Trigger(game.stick.GetChild(0), "Platform");
         Seconds(1f);
+        Escape();
+        Tap();
+        Assert.Equal(0f, game.player.eulerAngles.x, 3);
+        Escape();
         Tap();
         Assert.Equal(180f, game.player.eulerAngles.x, 3);
         Trigger(game.player, "Platform");
@@ -497,6 +501,16 @@ public partial class MoreMiniGameTests : GameTest
     }
 
     [Fact]
+    public void BallJumpTapOnThePausedScreenIsNoJump()
+    {
+        BallJumpMain game = BallJump();
+        game.StartGame();
+        Escape();
+        Tap();
+        Assert.Equal(Vector2.zero, game.player.GetComponent<Rigidbody2D>().velocity);
+    }
+
+    [Fact]
     public void BallJumpPaysAGemForEveryTenObstaclesPassed()
     {
         BallJumpMain game = BallJump();
@@ -552,6 +566,7 @@ public partial class MoreMiniGameTests : GameTest
         game.player.gameObject.AddComponent<Rigidbody2D>();
         game.player.gameObject.AddComponent<CircleCollider2D>();
         game.player.gameObject.AddComponent<BallJumpPlayer>();
+        game.exitMenu.SetActive(false);
         game.gameObject.SetActive(true);
         return game;
     }
@@ -706,6 +721,10 @@ public partial class MoreMiniGameTests : GameTest
         GeometryDashMain game = GeometryDash();
         game.StartGame();
         Rigidbody2D body = game.player.GetComponent<Rigidbody2D>();
+        Escape();
+        Tap();
+        Assert.Equal(0f, body.velocity.y);
+        Escape();
         Tap();
         Tap();
         Assert.Equal(15f, body.velocity.y);
