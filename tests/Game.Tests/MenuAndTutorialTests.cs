@@ -201,13 +201,18 @@ public class MenuAndTutorialTests : GameTest
 
     static void DragAppleToMouth()
     {
+        DropAppleAtMouth();
+        Seconds(2f);
+    }
+
+    static void DropAppleAtMouth()
+    {
         MovePointer(0f, -3f);
         Input.SetMouseButton(0, true);
         Frames(1);
         MovePointer(0f, 2f);
         Frames(2);
         Input.SetMouseButton(0, false);
-        Seconds(2f);
     }
 
     static void SleepWithLampOff()
@@ -261,12 +266,7 @@ public class MenuAndTutorialTests : GameTest
         TutorialScript tutorial = OpenTutorial();
         RubStomach(110);
         tutorial.GoToKitchen();
-        MovePointer(0f, -3f);
-        Input.SetMouseButton(0, true);
-        Frames(1);
-        MovePointer(0f, 2f);
-        Frames(2);
-        Input.SetMouseButton(0, false);
+        DropAppleAtMouth();
         Frames(10);
         Tap(3f, 1f);
         Seconds(1f);
