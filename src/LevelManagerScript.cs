@@ -1538,7 +1538,7 @@ public class LevelManagerScript : MonoBehaviour
 		Debug.Log ("Using WC");
 		NativeADControl.HideNativeAd ();
 		audioRecorderScript.ClickButtonStop ();
-		newUsingToaletObject = (GameObject) Instantiate (usingToaletPrefab);
+		newUsingToaletObject = Instantiate (usingToaletPrefab);
 		newUsingToaletObject.transform.SetParent (toaletMenu.transform);
 		newUsingToaletObject.GetComponent <RectTransform> ().localScale = Vector3.one;
 		newUsingToaletObject.transform.localPosition = Vector3.zero;
@@ -1626,7 +1626,7 @@ public class LevelManagerScript : MonoBehaviour
 	{
 		potionToUseId = null;
 		potionToUseId = potionID;
-		newPotionMenu = (GameObject)Instantiate (potionMenuPrefab);
+		newPotionMenu = Instantiate (potionMenuPrefab);
 		newPotionMenu.transform.SetParent (canvas.transform);
 		newPotionMenu.GetComponent <RectTransform> ().localScale = Vector3.one;
 		newPotionMenu.GetComponent <RectTransform> ().offsetMax = Vector2.zero;
@@ -1787,7 +1787,7 @@ public class LevelManagerScript : MonoBehaviour
 	public void ShowSpinMenu ()
 	{
 		AdManager.HideBanner ();
-		newSpinMenu = (GameObject)Instantiate (spinMenuPrefab);
+		newSpinMenu = Instantiate (spinMenuPrefab);
 		newSpinMenu.transform.SetParent (canvas.transform);
 		RectTransform newSpinMenuTransform = newSpinMenu.GetComponent <RectTransform> ();
 		newSpinMenuTransform.offsetMax = Vector2.zero;
@@ -1993,7 +1993,7 @@ public class LevelManagerScript : MonoBehaviour
 	/// </summary>
 	public static void _StaticLVLPOPUP (int id = 0)
 	{
-		newLevelUpPopup = (GameObject)Instantiate (tmplevelUpPopupPrefab);
+		newLevelUpPopup = Instantiate (tmplevelUpPopupPrefab);
 		s_canvas.SetActive (true);
 		checkState = true;
 		newLevelUpPopup.GetComponent <LevelUpPopupScript> ().Init (id);
