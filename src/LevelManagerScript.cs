@@ -1780,7 +1780,7 @@ public class LevelManagerScript : MonoBehaviour
 	public void ShowMiniGamesMenu ()
 	{
 		AdManager.HideBanner ();
-		UnityEngine.SceneManagement.SceneManager.LoadScene (2);
+		UnityEngine.SceneManagement.SceneManager.LoadScene ((int)ScenesIndexes.MINIGAMES);
 		AdManager.ShowInterstitial ();
 	}
 
