@@ -288,9 +288,9 @@ public class LevelManagerScript : MonoBehaviour
 					isRecordingEnabled = false;
 					audioRecorderScript.ClickButtonStop ();
 				} else {
-					int stars = PlayerPrefs.GetInt ("numberOfStarts");
-					stars++;
-					PlayerPrefs.SetInt ("numberOfStarts", stars);
+					int starts = PlayerPrefs.GetInt ("numberOfStarts");
+					starts++;
+					PlayerPrefs.SetInt ("numberOfStarts", starts);
 					rateMenu.SetActive (false);
 				}
 			} else {
