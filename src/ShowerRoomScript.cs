@@ -274,7 +274,7 @@ public class ShowerRoomScript : MonoBehaviour {
 		if(moveFoamUp && moveBathFoamUp > 0){
 			// Tub foam rises 0.0125 per count of moveBathFoamUp, clamped to 1; 80 counts reach the
 			// top.
-			tmpYpos = (float)moveBathFoamUp * 0.0125f;
+			tmpYpos = moveBathFoamUp * 0.0125f;
 			newTubFoamPrefab.transform.localPosition = new Vector3(0,Mathf.Clamp01(tmpYpos),0);
 		}
 		else{
