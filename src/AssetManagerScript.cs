@@ -551,7 +551,7 @@ public class AssetManagerScript : MonoBehaviour {
         {
             Destroy(currentModel);
 
-            currentModel = Instantiate(importedAssetList[currentItem].model) as GameObject;
+            currentModel = Instantiate(importedAssetList[currentItem].model);
             currentModel.transform.SetParent(tmpModelParent);
 
             if (importedAssetList[currentItem].texture != null)
@@ -648,7 +648,7 @@ public class AssetManagerScript : MonoBehaviour {
         {
             Destroy(currentModel);
 
-            currentModel = Instantiate(importedAssetList[currentItem].model) as GameObject;
+            currentModel = Instantiate(importedAssetList[currentItem].model);
             currentModel.transform.SetParent(tmpModelParent);
 
             if (importedAssetList[currentItem].texture != null)
@@ -773,7 +773,7 @@ public class AssetManagerScript : MonoBehaviour {
         {
             Destroy(currentModel);
 
-            currentModel = Instantiate(importedAssetList[currentItem].model) as GameObject;
+            currentModel = Instantiate(importedAssetList[currentItem].model);
             currentModel.transform.SetParent(tmpModelParent);
 
             if (importedAssetList[currentItem].texture != null)

@@ -84,8 +84,7 @@ public class SpinWheel : MonoBehaviour {
 		int prizeID = 0;
 		// eulerAngles.z reads back normalized to 0..360, and each 30-degree step maps to one case
 		// below; a reading just under 360 is the full turn, slot 0.
-		float tempFloat = transform.eulerAngles.z / 30;
-		prizeID = Mathf.RoundToInt (tempFloat) % 12;
+		prizeID = Mathf.RoundToInt (transform.eulerAngles.z / 30) % 12;
 		// Spinning is shut off before the 1.1 second pause so it cannot restart during the reveal.
 		LevelManagerScript.canSpin = false;
 		LevelManagerScript.Instance.DisableSpin();
