@@ -301,21 +301,21 @@ public class AssetManagerScript : MonoBehaviour {
             Destroy(hatModelParent.GetChild(0).gameObject);
         }
 
-        int x = PlayerPrefs.GetInt(hatModelParent.name);
+        int hatId = PlayerPrefs.GetInt(hatModelParent.name);
 
-        GameObject obj = Instantiate(hatsAssets[x].model);
-        obj.transform.SetParent(hatModelParent);
+        GameObject hatModel = Instantiate(hatsAssets[hatId].model);
+        hatModel.transform.SetParent(hatModelParent);
 
-        if (hatsAssets[x].texture != null)
+        if (hatsAssets[hatId].texture != null)
         {
-            obj.GetComponent<MeshRenderer>().material.mainTexture = hatsAssets[x].texture;
+            hatModel.GetComponent<MeshRenderer>().material.mainTexture = hatsAssets[hatId].texture;
         }
 
         // hatPositions holds one child per hat, in the same order as hatsAssets, which gives each
         // model its fitting transform.
-        obj.transform.localPosition = hatPositions.GetChild(x).transform.localPosition;
-        obj.transform.localRotation = hatPositions.GetChild(x).transform.localRotation;
-        obj.transform.localScale = hatPositions.GetChild(x).transform.localScale;
+        hatModel.transform.localPosition = hatPositions.GetChild(hatId).transform.localPosition;
+        hatModel.transform.localRotation = hatPositions.GetChild(hatId).transform.localRotation;
+        hatModel.transform.localScale = hatPositions.GetChild(hatId).transform.localScale;
 
         //////// Glasses
 
@@ -324,21 +324,21 @@ public class AssetManagerScript : MonoBehaviour {
             Destroy(glassesModelParent.GetChild(0).gameObject);
         }
 
-        int y = PlayerPrefs.GetInt(glassesModelParent.name);
+        int glassesId = PlayerPrefs.GetInt(glassesModelParent.name);
 
-        GameObject obj2 = Instantiate(glassesAssets[y].model);
-        obj2.transform.SetParent(glassesModelParent);
+        GameObject glassesModel = Instantiate(glassesAssets[glassesId].model);
+        glassesModel.transform.SetParent(glassesModelParent);
 
-        if (glassesAssets[y].texture != null)
+        if (glassesAssets[glassesId].texture != null)
         {
-            obj2.GetComponent<MeshRenderer>().material.mainTexture = glassesAssets[y].texture;
+            glassesModel.GetComponent<MeshRenderer>().material.mainTexture = glassesAssets[glassesId].texture;
         }
 
         // glassesPositions must likewise hold one child per entry in glassesAssets, in the same
         // order.
-        obj2.transform.localPosition = glassesPositions.GetChild(y).transform.localPosition;
-        obj2.transform.localRotation = glassesPositions.GetChild(y).transform.localRotation;
-        obj2.transform.localScale = glassesPositions.GetChild(y).transform.localScale;
+        glassesModel.transform.localPosition = glassesPositions.GetChild(glassesId).transform.localPosition;
+        glassesModel.transform.localRotation = glassesPositions.GetChild(glassesId).transform.localRotation;
+        glassesModel.transform.localScale = glassesPositions.GetChild(glassesId).transform.localScale;
 
 
 
@@ -849,16 +849,16 @@ public class AssetManagerScript : MonoBehaviour {
             // agree on what is shown.
             if (CoinAndLevelManager.currentLevel.level >= importedAssetList[currentItem].lvlRequired)
             {
-                int x = int.Parse(assetPriceDisplays[currentItem].text);
+                int itemPrice = int.Parse(assetPriceDisplays[currentItem].text);
 
             
                 if (currencyDisplays[currentItem].sprite == InventoryManager.Instance.gemSprite)
                 {
-                    if (CoinAndLevelManager.totalGems >= x)
+                    if (CoinAndLevelManager.totalGems >= itemPrice)
                     {
                         AudioManager.Instance.PlayClickSound();
                         PopUpManagerScript.Instance.ShowAdaptLookShopPopup(assetNameDisplays[currentItem].text,
-                                                                                                    x.ToString(), true);
+                                                                                                    itemPrice.ToString(), true);
                     }
                     else
                     {
@@ -868,11 +868,11 @@ public class AssetManagerScript : MonoBehaviour {
                 }
                 else
                 {
-                    if (CoinAndLevelManager.totalCoins >= x)
+                    if (CoinAndLevelManager.totalCoins >= itemPrice)
                     {
                         AudioManager.Instance.PlayClickSound();
                         PopUpManagerScript.Instance.ShowAdaptLookShopPopup(assetNameDisplays[currentItem].text,
-                                                                                                    x.ToString(),false);
+                                                                                                    itemPrice.ToString(),false);
                     }
                     else
                     {
