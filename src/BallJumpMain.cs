@@ -289,7 +289,7 @@ public class BallJumpMain : MonoBehaviour {
     {
         AdManager.ShowInterstitial();
         replay = false;
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
 
     public void Replay()

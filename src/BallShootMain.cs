@@ -255,7 +255,7 @@ public class BallShootMain : MonoBehaviour
     {
         replay = false;
         AdManager.ShowInterstitial();
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
 
     public void GameOver()

@@ -384,7 +384,7 @@ public class ChillySkiMain : MonoBehaviour
     public void GoHome()
     {
         AdManager.ShowInterstitial();
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
 
     /// <summary>

@@ -555,7 +555,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 	public void GoHome()
 	{
 		AdManager.ShowInterstitial();
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
 	}
 
 

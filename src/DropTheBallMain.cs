@@ -459,7 +459,7 @@ public class DropTheBallMain : MonoBehaviour
 	public void GoHome()
 	{
 		AdManager.ShowInterstitial();
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
 	}
 
 	public void Replay()

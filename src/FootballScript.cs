@@ -385,7 +385,7 @@ public class FootballScript : MonoBehaviour
 	public void GoHome()
 	{
 		AdManager.ShowInterstitial();
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
 	}
 
 }
