@@ -203,7 +203,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 
 	void GenerateNewTrack()
 	{
-		newTrack = Instantiate(trackPrefab, currentTrack) as GameObject;
+		newTrack = Instantiate(trackPrefab, currentTrack);
 
 		tracks.Add(newTrack);
 
@@ -500,7 +500,7 @@ public class CubeEscapeMainScript : MonoBehaviour
 					}  
 
 					GenerateNewTrack();
-					scoreDisplay.text = (  score).ToString();  
+					scoreDisplay.text = score.ToString();  
 				}
 				else {  
 					gameOn = false;
