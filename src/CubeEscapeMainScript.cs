@@ -220,8 +220,8 @@ public class CubeEscapeMainScript : MonoBehaviour
 			dir = -1;
 		}
 
-		float mm;
-		float mn;
+		float newTrackY;
+		float newTrackX;
 
 
 		// The new track runs across the current one: a tall current track gets a wide new one, and
@@ -236,13 +236,13 @@ public class CubeEscapeMainScript : MonoBehaviour
 			// where the player stops.
 			if (player.localPosition.y < 0)
 			{
-				mm = 0.5f - distanceCheckFactor;
+				newTrackY = 0.5f - distanceCheckFactor;
 			}
 			else {
-				mm = -0.5f + distanceCheckFactor;
+				newTrackY = -0.5f + distanceCheckFactor;
 			}
 
-			newTrack.transform.localPosition = new Vector2((randomLen * 0.5f - 0.5f) * dir, mm);
+			newTrack.transform.localPosition = new Vector2((randomLen * 0.5f - 0.5f) * dir, newTrackY);
 		}
 		else {
 			newTrack.transform.localScale = new Vector2(player.localScale.x, randomLen);
@@ -251,14 +251,14 @@ public class CubeEscapeMainScript : MonoBehaviour
 
 			if (player.localPosition.x < 0)
 			{
-				mn = 0.5f - distanceCheckFactor;
+				newTrackX = 0.5f - distanceCheckFactor;
 			}
 			else {
-				mn = -0.5f + distanceCheckFactor;
+				newTrackX = -0.5f + distanceCheckFactor;
 			}
 
 
-			newTrack.transform.localPosition = new Vector2(mn, (randomLen * 0.5f - 0.5f) * dir);
+			newTrack.transform.localPosition = new Vector2(newTrackX, (randomLen * 0.5f - 0.5f) * dir);
 		}
 
 
