@@ -175,8 +175,8 @@ public class DropTheBallMain : MonoBehaviour
 		for (int i = 0; i < startPositions.Length; i++) {
 			balls[i].Init(startPositions[i].position.x);
 
-			int rr = UnityEngine.Random.Range(1, 4);
-			for (int j = 0; j < rr; j++)
+			int steps = UnityEngine.Random.Range(1, 4);
+			for (int j = 0; j < steps; j++)
 			{
 				balls[i].MoveBallUp();
 			}
@@ -275,14 +275,14 @@ public class DropTheBallMain : MonoBehaviour
 	public void GenerateBalls()
 	{
 
-		int indr = 0;
+		int ballsIndex = 0;
 
 
 		usedPositions.Clear();
 		// One to three new balls each turn, on distinct start columns; the retry loop needs
 		// startPositions to hold at least three entries.
-		int f = UnityEngine.Random.Range(1, 4);
-		for (int i = 0; i < f; i++)
+		int newBallCount = UnityEngine.Random.Range(1, 4);
+		for (int i = 0; i < newBallCount; i++)
 		{
 
 			int index = UnityEngine.Random.Range(0, startPositions.Length);
@@ -296,7 +296,7 @@ public class DropTheBallMain : MonoBehaviour
 
 			balls[ballsCtrl].Init(startPositions[index].position.x);
 			balls[ballsCtrl].GetComponent<Image>().sprite = ballSprite;
-			indr = ballsCtrl;
+			ballsIndex = ballsCtrl;
 			ballsCtrl++;
 
 
@@ -310,7 +310,7 @@ public class DropTheBallMain : MonoBehaviour
 		// 5% chance that the last ball created this turn becomes a gem.
 		if (UnityEngine.Random.Range(0, 100) < 5)
 		{
-			balls[indr].GetComponent<Image>().sprite = gemSprite;
+			balls[ballsIndex].GetComponent<Image>().sprite = gemSprite;
 		}
 
 		// Every ball moves up one step each turn, including ones still in play from earlier turns.
