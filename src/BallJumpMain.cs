@@ -233,7 +233,7 @@ public class BallJumpMain : MonoBehaviour {
                             // spawns 10 above the camera.
                             if (player.transform.position.y > Mathf.RoundToInt(currentObstacle.position.y + 5))
                             {
-                                float fl = transform.position.y + 10;
+                                float spawnY = transform.position.y + 10;
                                 goToDestroy = currentObstacle.gameObject;
 
                                 // Every obstacle passed makes each tap push harder sideways and
@@ -248,7 +248,7 @@ public class BallJumpMain : MonoBehaviour {
                                 GameObject temp = Instantiate(obstacles[Random.Range(0, obstacles.Length)]);
 
                                 currentObstacle = temp.transform;
-                                currentObstacle.position = new Vector2(0, fl);
+                                currentObstacle.position = new Vector2(0, spawnY);
                                 currentObstacle.localScale = obstacleScale;
                             }
                         }
