@@ -175,7 +175,7 @@ public class GeometryDashMain : MonoBehaviour
 	{
 		AdManager.ShowInterstitial();
 		replay = false;
-		SceneManager.LoadScene(2);
+		SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
 		
 	}
 

@@ -285,7 +285,7 @@ public class PongMiniGameScript : MonoBehaviour
 
     public void GoHome()
     {
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
     /// <summary>
     /// The first call offers a second chance; the payout runs only after usedSecondChance is true,

@@ -355,7 +355,7 @@ public class SnakeCamControl : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (mainMenu.activeSelf)
-                LoadScene(2);
+                LoadScene((int)ScenesIndexes.MINIGAMES);
             else if (gameMenu.activeSelf && !exitMenu.activeSelf)
             {
                 Time.timeScale = 0f;
@@ -388,8 +388,8 @@ public class SnakeCamControl : MonoBehaviour
 
     public void LoadScene(int index)
     {
-        // Only returning to scene 2 shows an interstitial.
-        if (index == 2)
+        // Only returning to the mini-game menu shows an interstitial.
+        if (index == (int)ScenesIndexes.MINIGAMES)
         {
             AdManager.ShowInterstitial();
         }

@@ -422,7 +422,7 @@ public class SpaceShooterScript : MonoBehaviour
     public void GoHome()
     {
         AdManager.ShowInterstitial();
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
 
     public void AddOneScore()

@@ -439,7 +439,7 @@ public class StackMain : MonoBehaviour
     public void GoHome()
     {
         AdManager.ShowInterstitial();
-        UnityEngine.SceneManagement.SceneManager.LoadScene(2);
+        UnityEngine.SceneManagement.SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
     public void Replay()
     {

@@ -596,8 +596,7 @@ public class StickHeroScript : MonoBehaviour
     public void GoHome()
     {
         AdManager.ShowInterstitial();
-        // Build index 2 is taken to be the mini-game menu scene.
-        SceneManager.LoadScene(2);
+        SceneManager.LoadScene((int)ScenesIndexes.MINIGAMES);
     }
 
     public void ActivateBonusEffect(Vector3 _pos)
