@@ -93,13 +93,13 @@ public class SnakeCamControl : MonoBehaviour
     }
     void Start()
     {
-        // allStuff is one fifth of the visible world width, so five blocks fill a row. For
+        // columnWidth is one fifth of the visible world width, so five blocks fill a row. For
         // example, a 10-unit-wide view gives 2-unit columns at -4, -2, 0, 2, 4.
-        float allStuff = Mathf.Abs(Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height / 2f, 0f)).x - Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2f, 0f)).x) / 5f;
+        float columnWidth = Mathf.Abs(Camera.main.ScreenToWorldPoint(new Vector3(0f, Screen.height / 2f, 0f)).x - Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2f, 0f)).x) / 5f;
         // Scales the block sprite so its width equals one column, from the pixels-per-unit value
         // and the sprite's pixel width.
-        blockScale = blockSprite.pixelsPerUnit / blockSprite.rect.width * allStuff;
-        blockXPositions = new float[] { -allStuff * 2f, -allStuff, 0f, allStuff, allStuff * 2f };
+        blockScale = blockSprite.pixelsPerUnit / blockSprite.rect.width * columnWidth;
+        blockXPositions = new float[] { -columnWidth * 2f, -columnWidth, 0f, columnWidth, columnWidth * 2f };
 
         for (int i = 0; i < blocksGroups.Length; i++)
         {
@@ -188,9 +188,9 @@ public class SnakeCamControl : MonoBehaviour
                 // Each block gets a value from 1 to 19, since Random.Range with ints excludes the
                 // maximum. It is stored in both the label and the object name, which other scripts
                 // can read.
-                var abc = Random.Range(1, 20).ToString();
-                block.GetChild(0).GetComponent<TextMesh>().text = abc;
-                block.name = abc;
+                var blockValue = Random.Range(1, 20).ToString();
+                block.GetChild(0).GetComponent<TextMesh>().text = blockValue;
+                block.name = blockValue;
 
             }
             blockCtrl++;

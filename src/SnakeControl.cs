@@ -149,10 +149,10 @@ public class SnakeControl : MonoBehaviour
                     if (number == 0)
                     {
                         moveUp = true;
-                        var coll = goToDestroy.transform.parent;
-                        for (int i = 0; i < coll.childCount; i++)
+                        var blockRow = goToDestroy.transform.parent;
+                        for (int i = 0; i < blockRow.childCount; i++)
                         {
-                            coll.GetChild(i).GetComponent<BoxCollider2D>().enabled = false;
+                            blockRow.GetChild(i).GetComponent<BoxCollider2D>().enabled = false;
                         }
 
                         goToDestroy.SetActive(false);

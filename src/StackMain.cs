@@ -263,32 +263,32 @@ public class StackMain : MonoBehaviour
 
 
         //Left color
-        Color alldColor = cubeColor * 0.85f * (1 - cubeColor.grayscale);
-        alldColor.a = 1;
-        leftColor = alldColor;
+        Color faceColor = cubeColor * 0.85f * (1 - cubeColor.grayscale);
+        faceColor.a = 1;
+        leftColor = faceColor;
 
-        colors[0] = alldColor;
-        colors[1] = alldColor;
-        colors[2] = alldColor;
-        colors[3] = alldColor;
+        colors[0] = faceColor;
+        colors[1] = faceColor;
+        colors[2] = faceColor;
+        colors[3] = faceColor;
         //top color
-        alldColor = cubeColor *1.25f * (1 - cubeColor.grayscale);
-        alldColor.a = 1;
-        topColor = alldColor;
+        faceColor = cubeColor *1.25f * (1 - cubeColor.grayscale);
+        faceColor.a = 1;
+        topColor = faceColor;
 
-        colors[4] = alldColor;
-        colors[5] = alldColor;
-        colors[8] = alldColor;
-        colors[9] = alldColor;
+        colors[4] = faceColor;
+        colors[5] = faceColor;
+        colors[8] = faceColor;
+        colors[9] = faceColor;
         //rightColor
-        alldColor = cubeColor  * (1 - cubeColor.grayscale);
-        alldColor.a = 1;
-        rightColor = alldColor;
+        faceColor = cubeColor  * (1 - cubeColor.grayscale);
+        faceColor.a = 1;
+        rightColor = faceColor;
 
-        colors[16] = alldColor;
-        colors[17] = alldColor;
-        colors[18] = alldColor;
-        colors[19] = alldColor;
+        colors[16] = faceColor;
+        colors[17] = faceColor;
+        colors[18] = faceColor;
+        colors[19] = faceColor;
 
         cubeMesh.colors = colors;
     }
