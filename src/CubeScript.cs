@@ -44,11 +44,11 @@ public class CubeScript : MonoBehaviour
         if (move)
         {
             // Switching target within 2 units of either end keeps the block bouncing.
-            if (Vector3.Distance(transform.transform.position, firstTarget.position) <= 2)
+            if (Vector3.Distance(transform.position, firstTarget.position) <= 2)
             {
                 target = secondTarget;
             }
-            else if (Vector3.Distance(transform.transform.position, secondTarget.position) <= 2)
+            else if (Vector3.Distance(transform.position, secondTarget.position) <= 2)
             {
                 target = firstTarget;
             }

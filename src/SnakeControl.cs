@@ -91,23 +91,23 @@ public class SnakeControl : MonoBehaviour
 
                 if (Input.GetMouseButtonDown(0))
                 {
-                    (oldTouchPositionsM)[0] = null;
+                    oldTouchPositionsM[0] = null;
                 }
                 else if (Input.GetMouseButton(0))
                 {
                     if (oldTouchPositionsM[0] == null )
                     {
                         oldTouchPositionsM[0] = Input.mousePosition;
-                        (oldTouchPositionsM)[1] = null;
+                        oldTouchPositionsM[1] = null;
                     }
 
                     transform.position =
                         Vector3.Lerp(transform.position, Camera.main.ScreenToWorldPoint(Input.mousePosition), playeryerSpeed * Time.deltaTime);
-                    (oldTouchPositionsM)[0] = Input.mousePosition;
+                    oldTouchPositionsM[0] = Input.mousePosition;
                 }
                 else if (Input.GetMouseButtonUp(0))
                 {
-                    (oldTouchPositionsM)[0] = null;
+                    oldTouchPositionsM[0] = null;
                 }
             }
             else if (goToDestroy != null)

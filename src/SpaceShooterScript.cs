@@ -242,7 +242,7 @@ public class SpaceShooterScript : MonoBehaviour
 
             if (Input.GetMouseButtonDown(0))
             {
-                (oldTouchPositionsM)[0] = null;
+                oldTouchPositionsM[0] = null;
                     mouseDown = true;
             }
             else if (Input.GetMouseButton(0))
@@ -250,7 +250,7 @@ public class SpaceShooterScript : MonoBehaviour
                 if (oldTouchPositionsM[0] == null )
                 {
                     oldTouchPositionsM[0] = Input.mousePosition;
-                    (oldTouchPositionsM)[1] = null;
+                    oldTouchPositionsM[1] = null;
                 }
 
                 var cam = Camera.main;
@@ -258,15 +258,14 @@ public class SpaceShooterScript : MonoBehaviour
                 // orthographicSize * 2 is the view height, divided by pixelHeight per pixel.
                 transform.position -= transform.TransformDirection((Vector3)((oldTouchPositionsM[0] - (Vector2)Input.mousePosition) * cam.orthographicSize
                                                                   / cam.pixelHeight * 2));
-                                                                  // Vertical travel is confined to the band from -8.5
-                                                                  // to -3.
-                                                                  transform.position = new Vector2(Mathf.Clamp(transform.position.x, playerLeftClampX, playerRightClampX), Mathf.Clamp(transform.position.y, -8.5f, -3f));
-                (oldTouchPositionsM)[0] = Input.mousePosition;
+                // Vertical travel is confined to the band from -8.5 to -3.
+                transform.position = new Vector2(Mathf.Clamp(transform.position.x, playerLeftClampX, playerRightClampX), Mathf.Clamp(transform.position.y, -8.5f, -3f));
+                oldTouchPositionsM[0] = Input.mousePosition;
             }
             else if(Input.GetMouseButtonUp(0))
             {
                 mouseDown = false;
-                (oldTouchPositionsM)[0] = null;
+                oldTouchPositionsM[0] = null;
             }
         }
 	}
