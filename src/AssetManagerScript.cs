@@ -285,11 +285,11 @@ public class AssetManagerScript : MonoBehaviour {
     {
         // Saved indexes are read with the material or parent name as the key. A missing key gives
         // 0, so index 0 is the default for each list, and each list must have at least one entry.
+        // Shares the fur texture with the eye cap, keeping the eyelids the same colour as the
+        // body.
         eyeCap.mainTexture = furMat.mainTexture = furAssets[PlayerPrefs.GetInt(furMat.name)].texture;
 
         suitMat.mainTexture = clothesAssets[PlayerPrefs.GetInt(suitMat.name)].texture;
-        // Shares the fur texture with the eye cap, keeping the eyelids the same colour as the
-        // body.
         eyesMat.mainTexture = eyesAssets[PlayerPrefs.GetInt(eyesMat.name)].texture;
 
 
